@@ -120,7 +120,7 @@ namespace Assets.Scripts.Behaviours.Player
             float angle = atan + atan2 + Mathf.PI;
             // Converts from the Atan2 convention (counter-clockwise from +x) into a Unity yaw
             // angle in degrees.
-            float angleDegree = -angle * Mathf.Rad2Deg + 180f;
+            float angleDegree = -angle * Mathf.Rad2Deg;
             float step = rotateSpeed * rotateSpeedMultiplier * Time.deltaTime;
             float newRot = Mathf.MoveTowardsAngle(transform.eulerAngles.y, angleDegree, step);
 

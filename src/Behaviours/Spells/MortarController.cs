@@ -2,7 +2,6 @@ using UnityEngine;
 using Assets.Scripts.Other.Spells;
 using Assets.Scripts.Other.Spells.AutoSpellCast;
 using Assets.Scripts.Other.Spells.Property.PropertyTypes;
-using Assets.Scripts.Other.Spells.SpellTargetting;
 using Assets.Scripts.Other.Spells.Factories;
 
 namespace Assets.Scripts.Behaviours.Spells

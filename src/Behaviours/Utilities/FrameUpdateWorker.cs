@@ -1,7 +1,6 @@
 using Assets.Scripts.Other.Utilities.Updates;
 using UnityEngine;
 using System.Collections.Generic;
-using Assets.Scripts.Core.Utilities;
 
 namespace Assets.Scripts.Behaviours.Utilities {
 	public class FrameUpdateWorker : MonoBehaviour {

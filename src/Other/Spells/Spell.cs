@@ -1,4 +1,5 @@
 using UnityEngine;
+using Assets.Scripts.Other.Spells.Property;
 using Assets.Scripts.Other.Spells.Property.PropertyTypes;
 using Assets.Scripts.Behaviours.Character;
 

@@ -10,7 +10,7 @@ namespace Assets.Scripts.Behaviours.UI.Actions
         public override void Preform()
         {
             // Loads by build index, so sceneIndex follows the scene order in the build settings.
-            Application.LoadLevel(sceneIndex);
+            UnityEngine.Application.LoadLevel(sceneIndex);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace Assets.Scripts.Behaviours.UI.Actions
         public override void Preform()
         {
             // This is ignored in the editor and the web player. Only a standalone build quits.
-            Application.Quit();
+            UnityEngine.Application.Quit();
         }
     }
 }

@@ -45,7 +45,7 @@ namespace Assets.Scripts.Behaviours.UI.Actions
 
         void Open()
         {
-            Application.OpenURL(URL);
+            UnityEngine.Application.OpenURL(URL);
             activatedOnce = false;
         }
     }

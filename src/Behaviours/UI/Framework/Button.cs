@@ -68,7 +68,7 @@ namespace Assets.Scripts.Behaviours.UI.Framework {
 		void ExecuteActions(ButtonEvent bEvent) {
 			
 			// Actions fire only in play mode, though OnGUI also runs in the editor.
-			if (!Application.isPlaying) {
+			if (!UnityEngine.Application.isPlaying) {
 				return;
 			}
 

@@ -1,5 +1,4 @@
 using Assets.Scripts.Behaviours.Utilities;
-using Benchy.Lib;
 using UnityEngine;
 
 namespace Assets.Scripts.Behaviours.UI.Framework

@@ -63,17 +63,17 @@ namespace Assets.Scripts.Other.Spells.Property.PropertyTypes {
         /// <summary>
         /// Each merged value is scaled by damp raised to its position, so later entries count for
         /// less. With value 10, damp 0.5 and inputs 4 and 8, this gives 10 + 4*0.5 + 8*0.25 = 14.
-        /// The running total is stored in this instance's value field, so this instance also ends
-        /// up holding the merged value. Every entry must be a NumericConverging, or the foreach
-        /// cast throws. An empty list returns a copy with the value unchanged.
+        /// Every entry must be a NumericConverging, or the foreach cast throws. An empty list
+        /// returns a copy with the value unchanged.
         /// </summary>
         public PropertyType Merge(List<PropertyType> properties) {
+            float total = value;
             float dampenMultiplier = 1;
             foreach(NumericConverging nc in properties) {
                 dampenMultiplier *= damp;
-                value += nc.GetValue() * dampenMultiplier;
+                total += nc.GetValue() * dampenMultiplier;
             }
-            return new NumericConverging(property, value, damp);
+            return new NumericConverging(property, total, damp);
         }
 
         public PropertyName GetPropertyName() {

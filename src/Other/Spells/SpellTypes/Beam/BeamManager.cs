@@ -1,7 +1,6 @@
 using System;
 using Assets.Scripts.Behaviours.Spells;
 using Assets.Scripts.Other.Spells.Property;
-using Assets.Scripts.Other.Spells.Sound;
 using Assets.Scripts.Other.Utilities.Extensions;
 using UnityEngine;
 

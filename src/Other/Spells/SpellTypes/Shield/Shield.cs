@@ -3,7 +3,6 @@ using Assets.Scripts.Behaviours.Character;
 using Assets.Scripts.Behaviours.Spells;
 using Assets.Scripts.Other.Application;
 using Assets.Scripts.Other.Spells.Property;
-using Assets.Scripts.Other.Spells.Sound;
 using Assets.Scripts.Other.Utilities;
 using Assets.Scripts.Other.Utilities.Extensions;
 using Assets.Scripts.Other.Utilities.Updates;

@@ -1,0 +1,136 @@
+// Stand-in for UnityEngine's Component and Behaviour (Unity is not available here): a part of a GameObject that forwards lookups to it.
+using System;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject ownerObject;
+
+        public GameObject gameObject
+        {
+            get { return ownerObject; }
+        }
+
+        public Transform transform
+        {
+            get { return ReferenceEquals(ownerObject, null) ? null : ownerObject.transform; }
+        }
+
+        public override string name
+        {
+            get { return ReferenceEquals(ownerObject, null) ? base.name : ownerObject.name; }
+            set
+            {
+                if (ReferenceEquals(ownerObject, null))
+                {
+                    base.name = value;
+                }
+                else
+                {
+                    ownerObject.name = value;
+                }
+            }
+        }
+
+        public string tag
+        {
+            get { return ownerObject.tag; }
+            set { ownerObject.tag = value; }
+        }
+
+        public Component GetComponent(Type type)
+        {
+            return ownerObject.GetComponent(type);
+        }
+
+        public T GetComponent<T>()
+        {
+            return ownerObject.GetComponent<T>();
+        }
+
+        public T[] GetComponents<T>()
+        {
+            return ownerObject.GetComponents<T>();
+        }
+
+        public T GetComponentInChildren<T>()
+        {
+            return ownerObject.GetComponentInChildren<T>();
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        {
+            return ownerObject.GetComponentsInChildren<T>(includeInactive);
+        }
+
+        public void SendMessage(string methodName, object value = null)
+        {
+            ownerObject.SendMessage(methodName, value);
+        }
+
+        public Renderer renderer
+        {
+            get { return GetComponent<Renderer>(); }
+        }
+
+        public Rigidbody rigidbody
+        {
+            get { return GetComponent<Rigidbody>(); }
+        }
+
+        public Collider collider
+        {
+            get { return GetComponent<Collider>(); }
+        }
+
+        public Light light
+        {
+            get { return GetComponent<Light>(); }
+        }
+
+        public Camera camera
+        {
+            get { return GetComponent<Camera>(); }
+        }
+
+        public AudioSource audio
+        {
+            get { return GetComponent<AudioSource>(); }
+        }
+
+        public ParticleSystem particleSystem
+        {
+            get { return GetComponent<ParticleSystem>(); }
+        }
+
+        /// <summary>Called by the loop once a frame, before Update, for enabled engine components on active scene objects.</summary>
+        internal virtual void EngineStep(float deltaTime)
+        {
+        }
+
+        internal override void DestroyNow()
+        {
+            if (this is Transform)
+            {
+                Debug.LogError("Destroying the Transform component is not allowed; destroy the GameObject instead");
+                return;
+            }
+            if (!ReferenceEquals(ownerObject, null))
+            {
+                if (ownerObject.IsPrefabAsset)
+                {
+                    Debug.LogError("Destroying assets is not permitted (" + name + ")");
+                    return;
+                }
+                ownerObject.RemoveComponent(this);
+            }
+            isDestroyed = true;
+        }
+    }
+
+    public class Behaviour : Component
+    {
+        public bool enabled { get; set; } = true;
+    }
+}

@@ -1,0 +1,74 @@
+// Stand-in for UnityEngine's Rect (Unity is not available here).
+using System.Globalization;
+
+namespace UnityEngine
+{
+    public struct Rect
+    {
+        public Rect(float x, float y, float width, float height)
+        {
+            this.x = x;
+            this.y = y;
+            this.width = width;
+            this.height = height;
+        }
+
+        public float x { get; set; }
+        public float y { get; set; }
+        public float width { get; set; }
+        public float height { get; set; }
+
+        public float xMin
+        {
+            get { return x; }
+            set { float oldMax = xMax; x = value; width = oldMax - value; }
+        }
+
+        public float yMin
+        {
+            get { return y; }
+            set { float oldMax = yMax; y = value; height = oldMax - value; }
+        }
+
+        public float xMax
+        {
+            get { return x + width; }
+            set { width = value - x; }
+        }
+
+        public float yMax
+        {
+            get { return y + height; }
+            set { height = value - y; }
+        }
+
+        public Vector2 position
+        {
+            get { return new Vector2(x, y); }
+            set { x = value.x; y = value.y; }
+        }
+
+        public Vector2 size
+        {
+            get { return new Vector2(width, height); }
+            set { width = value.x; height = value.y; }
+        }
+
+        public Vector2 center
+        {
+            get { return new Vector2(x + width / 2f, y + height / 2f); }
+            set { x = value.x - width / 2f; y = value.y - height / 2f; }
+        }
+
+        /// <summary>Min edges inclusive, max edges exclusive.</summary>
+        public bool Contains(Vector2 point)
+        {
+            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
+        }
+
+        public override string ToString()
+        {
+            return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
+        }
+    }
+}
