@@ -41,6 +41,8 @@ namespace Example
             cam.orthographicSize = 5;
 
             GameObject background = Obj("Background", null, Vector3.zero);
+            // Turned a quarter round, as Background and EffectsCam expect: local y spans the screen's width, x its height.
+            background.transform.rotation = Quaternion.Euler(0, 0, 90);
             background.AddComponent<MeshRenderer>().material.mainTexture = Placeholder("Background", 1024, 512);
             background.AddComponent<Background>().cam = cam;
 

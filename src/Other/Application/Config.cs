@@ -1,8 +1,6 @@
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Xml;
-using Assets.Scripts.Other.Application.Logging;
 using UnityEngine;
 
 namespace Assets.Scripts.Other.Application {
@@ -22,17 +20,16 @@ namespace Assets.Scripts.Other.Application {
 		/// key if there is no such element.
 		/// </summary>
 		public static string GetString (string key) {
-			XmlNode node = null;
-			try {
-				node = GetRoot ().SelectSingleNode (key);
-			} catch (System.Xml.XPath.XPathException e) {
-				throw new KeyNotFoundException ("Invalid config key '" + key + "': " + e.Message);
+			if (root == null) {
+				XmlDocument document = new XmlDocument ();
+				document.LoadXml ((Resources.Load (CONFIG_RESOURCE_PATH) as TextAsset).text);
+				root = document.DocumentElement;
 			}
 
+			XmlNode node = root.SelectSingleNode (key);
 			if (node == null) {
 				throw new KeyNotFoundException ("Config key '" + key + "' not found in Resources/" + CONFIG_RESOURCE_PATH);
 			}
-
 			return node.InnerText.Trim ();
 		}
 
@@ -40,46 +37,14 @@ namespace Assets.Scripts.Other.Application {
 		/// The value at the given path read as a float, in the invariant culture ("0.5").
 		/// </summary>
 		public static float GetFloat (string key) {
-			string text = GetString (key);
-			float value;
-			if (!float.TryParse (text, NumberStyles.Float, CultureInfo.InvariantCulture, out value)) {
-				throw new ParseException ("Config key '" + key + "' is not a float: '" + text + "'");
-			}
-			return value;
+			return float.Parse (GetString (key), CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>
 		/// The value at the given path read as an int, in the invariant culture.
 		/// </summary>
 		public static int GetInt (string key) {
-			string text = GetString (key);
-			int value;
-			if (!int.TryParse (text, NumberStyles.Integer, CultureInfo.InvariantCulture, out value)) {
-				throw new ParseException ("Config key '" + key + "' is not an int: '" + text + "'");
-			}
-			return value;
-		}
-
-		private static XmlElement GetRoot () {
-			if (root != null) {
-				return root;
-			}
-
-			TextAsset asset = Resources.Load (CONFIG_RESOURCE_PATH) as TextAsset;
-			if (asset == null) {
-				throw new InvalidOperationException ("Unable to load the config file Resources/" + CONFIG_RESOURCE_PATH);
-			}
-
-			XmlDocument document = new XmlDocument ();
-			document.XmlResolver = null;
-			document.LoadXml (asset.text);
-
-			if (document.DocumentElement == null) {
-				throw new InvalidOperationException ("The config file Resources/" + CONFIG_RESOURCE_PATH + " has no root element");
-			}
-
-			root = document.DocumentElement;
-			return root;
+			return int.Parse (GetString (key), CultureInfo.InvariantCulture);
 		}
 	}
 }

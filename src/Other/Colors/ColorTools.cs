@@ -32,37 +32,23 @@ namespace Assets.Scripts.Other.Colors {
 
 		/// <summary>
 		/// Parses "r, g, b" with whole numbers from 0 to 255, optionally inside brackets or
-		/// parentheses: "(255, 128, 0)". Throws FormatException on anything else.
+		/// parentheses: "(255, 128, 0)". Throws on anything else.
 		/// </summary>
 		public static System.Drawing.Color ParseSystemColor255 (string text) {
-			if (text == null) {
-				throw new FormatException("No colour given");
-			}
-
-			string trimmed = text.Trim();
-			if (trimmed.Length >= 2 && ((trimmed[0] == '(' && trimmed[trimmed.Length - 1] == ')') || (trimmed[0] == '[' && trimmed[trimmed.Length - 1] == ']'))) {
-				trimmed = trimmed.Substring(1, trimmed.Length - 2);
-			}
-
-			string[] parts = trimmed.Split(',');
+			string[] parts = text.Trim(' ', '(', ')', '[', ']').Split(',');
 			if (parts.Length != 3) {
 				throw new FormatException("Expected a colour as 'r, g, b', got '" + text + "'");
 			}
-
-			int[] channels = new int[3];
-			for (int i = 0; i < 3; i++) {
-				int channel;
-				if (!int.TryParse(parts[i].Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out channel) || channel < 0 || channel > 255) {
-					throw new FormatException("Colour channel '" + parts[i].Trim() + "' is not a whole number from 0 to 255 in '" + text + "'");
-				}
-				channels[i] = channel;
-			}
-
-			return System.Drawing.Color.FromArgb(channels[0], channels[1], channels[2]);
+			// FromArgb throws for a channel outside 0–255.
+			return System.Drawing.Color.FromArgb(ParseChannel(parts[0]), ParseChannel(parts[1]), ParseChannel(parts[2]));
 		}
 
 		public static ColorRGB255 SystemToColorRGB255 (System.Drawing.Color color) {
 			return new ColorRGB255(color.R, color.G, color.B);
+		}
+
+		private static int ParseChannel (string channel) {
+			return int.Parse(channel.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture);
 		}
 
 		private static int ToByte (float channel) {
