@@ -33,9 +33,4 @@ namespace UnityEngine
     public sealed class SerializeField : Attribute
     {
     }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute
-    {
-    }
 }

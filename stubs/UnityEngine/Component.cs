@@ -74,31 +74,6 @@ namespace UnityEngine
             get { return GetComponent<Renderer>(); }
         }
 
-        public Rigidbody rigidbody
-        {
-            get { return GetComponent<Rigidbody>(); }
-        }
-
-        public Collider collider
-        {
-            get { return GetComponent<Collider>(); }
-        }
-
-        public Light light
-        {
-            get { return GetComponent<Light>(); }
-        }
-
-        public Camera camera
-        {
-            get { return GetComponent<Camera>(); }
-        }
-
-        public AudioSource audio
-        {
-            get { return GetComponent<AudioSource>(); }
-        }
-
         public ParticleSystem particleSystem
         {
             get { return GetComponent<ParticleSystem>(); }

@@ -280,16 +280,6 @@ namespace UnityEngine
             get { return GetComponent<Rigidbody>(); }
         }
 
-        public Collider collider
-        {
-            get { return GetComponent<Collider>(); }
-        }
-
-        public Light light
-        {
-            get { return GetComponent<Light>(); }
-        }
-
         public Camera camera
         {
             get { return GetComponent<Camera>(); }

@@ -102,20 +102,6 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A capsule along the Y axis.</summary>
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-
-        internal override void GetLocalBox(out Vector3 boxCenter, out Vector3 boxSize)
-        {
-            boxCenter = center;
-            boxSize = new Vector3(radius * 2f, Mathf.Max(height, radius * 2f), radius * 2f);
-        }
-    }
-
     /// <summary>The box of its mesh's bounds; without a mesh of its own it uses the MeshFilter's.</summary>
     public class MeshCollider : Collider
     {
