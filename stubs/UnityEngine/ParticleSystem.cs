@@ -15,6 +15,8 @@ namespace UnityEngine
         private float emissionEnd = float.NegativeInfinity;
         // Instance id of the system that woke up; a copy made by Instantiate wakes up again.
         private int? awakeId;
+        // The last frame the loop stepped this system; a gap means its object was inactive.
+        private int lastStepFrame = -1;
 
         public Color startColor { get; set; } = Color.white;
         public float startSize { get; set; } = 1f;
@@ -86,6 +88,12 @@ namespace UnityEngine
         internal override void EngineStep(float deltaTime)
         {
             Advance();
+            // Like Unity, a system that plays on awake plays again when its object is active again.
+            if (playOnAwake && lastStepFrame >= 0 && Time.frameCount > lastStepFrame + 1)
+            {
+                Play(false);
+            }
+            lastStepFrame = Time.frameCount;
         }
 
         private IEnumerable<ParticleSystem> Family(bool withChildren)
