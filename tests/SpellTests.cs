@@ -1,13 +1,9 @@
 // Tests the spells cast in the start's game scene through PlayerSpellCaster, and the decal burns.
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Behaviours.Character;
 using Assets.Scripts.Behaviours.Spells;
 using Assets.Scripts.Other.Player;
-using Assets.Scripts.Other.Spells;
 using Assets.Scripts.Other.Spells.Factories;
-using Assets.Scripts.Other.Spells.Property;
-using Assets.Scripts.Other.Spells.Property.PropertyTypes;
 using Edelweiss.DecalSystem;
 using UnityEngine;
 using Xunit;
@@ -115,28 +111,20 @@ namespace Tests
             Assert.Empty(Flaming());
         }
 
-        // Shield: stands on the ground in front of the player (around it for several) and expires.
+        // Shield: Ice brings three, one in front of the player and two beside it on the ground; they expire.
         [Fact]
         public void ShieldsStandAroundThePlayerAndExpire()
         {
             Game("Ice");
             Hold(KeyCode.Mouse0, 1);
             Frames(1);
-            Near(new Vector3(0, 0, 2), Live<ShieldController>().Single().transform.position);
-            Frames(60);
-            Assert.Empty(Live<ShieldController>());
-
-            // Three at once, as the caster makes the spell, with the quantity raised.
-            Element ice = PlayerSave.GetAquiredElements().First(e => e.GetName() == "Ice");
-            var generator = new SpellGenerator("Shield", PropertyList.MergeElements(new List<PropertyList> { ice.GetProperties() }),
-                Find("Player").GetComponent<PhysicalEffects>(), 1);
-            generator.AddOverride(new NumericConverging(PropertyName.QUANTITY, 3, 0.3f));
-            generator.GenerateSpell(null).CastBegin(new Vector3(0, 1, 0), Vector3.forward);
             Vector3[] shields = Live<ShieldController>().Select(s => s.transform.position).OrderBy(p => p.x).ToArray();
             Assert.Equal(3, shields.Length);
             Near(new Vector3(-1.73f, 0, 1), shields[0]);
             Near(new Vector3(0, 0, 2), shields[1]);
             Near(new Vector3(1.73f, 0, 1), shields[2]);
+            Frames(60);
+            Assert.Empty(Live<ShieldController>());
         }
 
         // Mortar: flies further the longer it charged, bounces and explodes.
@@ -162,6 +150,34 @@ namespace Tests
                 Frames(30);
             }
             Assert.True(reach[1] > reach[0] * 1.5f, reach[0] + " " + reach[1]);
+        }
+
+        // Automatic child casts skip the child's cooldown: a mortar casts its child shot at each of its three bounces, none refused.
+        [Fact]
+        public void MortarCastsItsChildAtEveryBounce()
+        {
+            Game("Earth+Arcane");
+            Hold(KeyCode.Mouse0, 30);
+            Frames(1);
+            var last = new Dictionary<ShotController, Vector3>();
+            int shots = 0;
+            for (int f = 0; f < 150 && On("Mortar(Clone)"); f++)
+            {
+                Frames(1);
+                Assert.DoesNotContain(EngineLoop.SceneObjects, g => g.name == "Fail" && g.audio.isPlaying);
+                foreach (ShotController shot in Live<ShotController>())
+                {
+                    // A shot begins when it is new, or when the pool hands it out again elsewhere.
+                    Vector3 before;
+                    if (!last.TryGetValue(shot, out before) || Vector3.Distance(before, shot.transform.position) > 1f)
+                    {
+                        shots++;
+                    }
+                    last[shot] = shot.transform.position;
+                }
+            }
+            Assert.False(On("Mortar(Clone)"));
+            Assert.Equal(3, shots);
         }
 
         // Two elements: the child (a flamethrower) is cast where the projectile strikes.

@@ -5,7 +5,8 @@ using UnityEngine;
 namespace Assets.Scripts.Other.Spells.AutoSpellCast {
     /// <summary>
     /// Casts a spell on its own, the way a player holding the cast button would: Execute begins
-    /// the cast, then the spell is cast continuously every frame for the sequence's time, at the
+    /// the cast without the spell's cooldown check (ForceCastBegin, as BeamManager begins its strike
+    /// child), then the spell is cast continuously every frame for the sequence's time, at the
     /// position and direction Execute was given, and then the cast ends.
     /// 
     /// A sequence runs one cast at a time; Execute during a run ends that run first. The frames
@@ -40,7 +41,7 @@ namespace Assets.Scripts.Other.Spells.AutoSpellCast {
                 EndRun(runs[0]);
             }
             runs.Add(new Run(spell, position, direction, Time.time));
-            spell.CastBegin(position, direction);
+            spell.ForceCastBegin(position, direction);
         }
 
         /// <summary>
