@@ -7,8 +7,8 @@ using UnityEngine;
 namespace Example
 {
     /// <summary>
-    /// Reads one command a line until `quit` or the end of input. Commands: frames N, key NAME,
-    /// release NAME, mouse X Y, click X Y, scene N, show [NAME], gui, quit.
+    /// Reads one command a line until `quit` or the end of input, then quits as Unity does. Commands:
+    /// frames N, key NAME, release NAME, mouse X Y, click X Y, wheel X Y N, scene N, show [NAME], gui, quit.
     /// </summary>
     public static class Program
     {
@@ -47,6 +47,8 @@ namespace Example
                     break;
                 }
             }
+            // The player quit: OnApplicationQuit is sent unless Application.Quit already sent it.
+            Application.Quit();
             return 0;
         }
 
@@ -97,6 +99,13 @@ namespace Example
                         }
                     }
                     break;
+                case "wheel":
+                    float wheelX, wheelY, lines;
+                    if (Count(words, 4) && Float(words[1], out wheelX) && Float(words[2], out wheelY) && Float(words[3], out lines))
+                    {
+                        Input.Wheel(wheelX, wheelY, lines);
+                    }
+                    break;
                 case "scene":
                     int index;
                     if (Count(words, 2) && Int(words[1], out index))
@@ -119,12 +128,16 @@ namespace Example
                     ShowGui();
                     break;
                 default:
-                    Console.WriteLine("unknown command '" + words[0] + "' (frames N, key NAME, release NAME, mouse X Y, click X Y, scene N, show [NAME], gui, quit)");
+                    Console.WriteLine("unknown command '" + words[0] + "' (frames N, key NAME, release NAME, mouse X Y, click X Y, wheel X Y N, scene N, show [NAME], gui, quit)");
                     break;
             }
         }
 
-        /// <summary>Lists the active scene objects (or those whose name holds the filter) with their path, world position and the clip they play.</summary>
+        /// <summary>
+        /// Lists the active scene objects (or those whose name holds the filter) with their path, world
+        /// position, local scale (when not 1, 1, 1), a camera's rect, a particle system's emission rate,
+        /// an audio source's volume and the clip it plays.
+        /// </summary>
         static void Show(string filter)
         {
             foreach (GameObject go in EngineLoop.SceneObjects)
@@ -141,7 +154,27 @@ namespace Example
                 // What it plays shows whether audio was started (nothing is heard here).
                 AudioSource source = go.GetComponent<AudioSource>();
                 string playing = source != null && source.isPlaying && source.clip != null ? " playing " + source.clip.name : "";
-                Console.WriteLine(path + " " + Format(go.transform.position) + playing);
+                var text = new StringBuilder(path + " " + Format(go.transform.position));
+                if (!go.transform.localScale.Equals(Vector3.one))
+                {
+                    text.Append(" scale " + Format(go.transform.localScale));
+                }
+                Camera camera = go.GetComponent<Camera>();
+                if (camera != null)
+                {
+                    Rect r = camera.rect;
+                    text.Append(string.Format(CultureInfo.InvariantCulture, " rect ({0:0.00}, {1:0.00}, {2:0.00}, {3:0.00})", r.x, r.y, r.width, r.height));
+                }
+                ParticleSystem particles = go.GetComponent<ParticleSystem>();
+                if (particles != null)
+                {
+                    text.Append(string.Format(CultureInfo.InvariantCulture, " emission {0:0.##}", particles.emissionRate));
+                }
+                if (source != null)
+                {
+                    text.Append(string.Format(CultureInfo.InvariantCulture, " volume {0:0.##}", source.volume));
+                }
+                Console.WriteLine(text + playing);
             }
         }
 

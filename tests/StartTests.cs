@@ -27,11 +27,14 @@ namespace Tests
             return text.ToString();
         }
 
-        /// From scene 0 a typed session builds a spell, reaches the game, walks and dodges.
+        /// From scene 0 a typed session builds a spell, reaches the game, walks and dodges; its quit
+        /// opens the address that "Website On Exit" left for the application's end.
         [Fact]
         public void SessionReachesTheJobsFromSceneZero()
         {
             string s = Run(@"frames 1
+click 400 318
+frames 1
 click 400 78
 frames 1
 click 166 208
@@ -55,8 +58,9 @@ quit");
             Assert.Contains("scene 1 loaded", s);
             Assert.Contains("Button (604, 48, 180, 60) \"Spell 0\"", s);
             Assert.Contains("scene 2 loaded", s);
-            Assert.Matches(@"\nPlayer \(0\.00, 1\.00, [1-9]\.\d\d\) playing Step", s);
+            Assert.Matches(@"\nPlayer \(0\.00, 1\.00, [1-9]\.\d\d\) volume 0\.\d+ playing Step", s);
             Assert.Matches(@"\nPlayer \(0\.00, 1\.[5-9]\d, ", s);
+            Assert.EndsWith("> quit\nOpenURL: http://example.com/goodbye", s.Trim().Replace("\r", ""));
         }
 
         /// Holding the PauseOnKey key pauses the frames asked for; a bad command or number is reported and the rest runs.

@@ -34,7 +34,8 @@ namespace UnityEngine
 
         public static void LogException(Exception exception)
         {
-            Write(LogType.Exception, exception.GetType().FullName + ": " + exception.Message, exception.StackTrace ?? "");
+            // The full text holds the inner exceptions with their messages, as Unity's log shows them.
+            Write(LogType.Exception, exception.GetType().FullName + ": " + exception.Message, exception.ToString());
         }
 
         /// <summary>Pauses the loop: EngineLoop.RunFrames stops after the current frame.</summary>

@@ -13,9 +13,11 @@ namespace UnityEngine
 
     /// <summary>
     /// Nothing is drawn: each Label, Button, DrawTexture and Box of this frame is added to Drawn
-    /// with its absolute screen rect (top-left origin, after group and scroll offsets; a rotation
-    /// by GUI.matrix is not applied). Button is true when the pending click of Input lies in its
-    /// rect and in every enclosing group and scroll view, and then takes the click.
+    /// with its absolute screen rect (top-left origin, after group and scroll offsets, then placed
+    /// by GUI.matrix: the bounding rect of its turned corners). Button is true when the pending
+    /// click of Input lies in that rect and in every enclosing group and scroll view, and then
+    /// takes the click. A scroll view that handles the wheel takes Input's pending wheel lines
+    /// when the mouse is over it, and scrolls by them from the next frame's BeginScrollView.
     /// </summary>
     public static class GUI
     {
@@ -38,11 +40,18 @@ namespace UnityEngine
         {
             public Vector2 Origin;
             public Rect Area;
+            public Rect View;
         }
+
+        /// <summary>Pixels a scroll view moves for one line of the mouse wheel.</summary>
+        private const float WheelLinePixels = 20f;
 
         private static readonly Stack<Clip> clips = new Stack<Clip>();
         private static readonly GUISkin defaultSkin = new GUISkin();
         private static GUISkin currentSkin;
+        // The scroll view (its screen rect) that took the wheel, and the pixels it has yet to scroll.
+        private static Rect wheelView;
+        private static float wheelPixels;
 
         public static List<DrawnItem> Drawn { get; } = new List<DrawnItem>();
 
@@ -144,10 +153,15 @@ namespace UnityEngine
         public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect,
             bool alwaysShowHorizontal, bool alwaysShowVertical)
         {
+            Rect screenRect = ToScreen(position);
+            if (wheelPixels != 0f && wheelView.Equals(screenRect))
+            {
+                scrollPosition.y += wheelPixels;
+                wheelPixels = 0f;
+            }
             Vector2 scroll = new Vector2(
                 Mathf.Clamp(scrollPosition.x, 0f, Mathf.Max(0f, viewRect.width - position.width)),
                 Mathf.Clamp(scrollPosition.y, 0f, Mathf.Max(0f, viewRect.height - position.height)));
-            Rect screenRect = ToScreen(position);
             Push(new Vector2(screenRect.x - viewRect.x - scroll.x, screenRect.y - viewRect.y - scroll.y), screenRect);
             return scroll;
         }
@@ -159,12 +173,20 @@ namespace UnityEngine
 
         public static void EndScrollView(bool handleScrollWheel)
         {
+            Vector3 mouse = Input.mousePosition;
+            if (handleScrollWheel && Input.PendingWheel != 0f && clips.Count > 0
+                && Inside(clips.Peek().Area, new Vector2(mouse.x, Screen.height - mouse.y)))
+            {
+                wheelView = clips.Peek().View;
+                wheelPixels = Input.PendingWheel * WheelLinePixels;
+                Input.ConsumeWheel();
+            }
             Pop();
         }
 
         private static Rect Record(string kind, Rect position, string text, string textureName)
         {
-            Rect screenRect = ToScreen(position);
+            Rect screenRect = ByMatrix(ToScreen(position));
             Drawn.Add(new DrawnItem { Kind = kind, Rect = screenRect, Text = text, TextureName = textureName });
             return screenRect;
         }
@@ -173,6 +195,21 @@ namespace UnityEngine
         {
             Vector2 origin = Origin;
             return new Rect(position.x + origin.x, position.y + origin.y, position.width, position.height);
+        }
+
+        /// <summary>The bounding rect of the rect's corners placed by GUI.matrix.</summary>
+        private static Rect ByMatrix(Rect r)
+        {
+            float xMin = float.MaxValue, yMin = float.MaxValue, xMax = float.MinValue, yMax = float.MinValue;
+            for (int corner = 0; corner < 4; corner++)
+            {
+                Vector3 p = matrix.MultiplyPoint3x4(new Vector3(r.x + r.width * (corner % 2), r.y + r.height * (corner / 2), 0f));
+                xMin = Mathf.Min(xMin, p.x);
+                yMin = Mathf.Min(yMin, p.y);
+                xMax = Mathf.Max(xMax, p.x);
+                yMax = Mathf.Max(yMax, p.y);
+            }
+            return new Rect(xMin, yMin, xMax - xMin, yMax - yMin);
         }
 
         /// <summary>Opens a group or view; clicks are taken only inside it and every enclosing one.</summary>
@@ -188,7 +225,7 @@ namespace UnityEngine
                 float yMax = Mathf.Min(outer.y + outer.height, area.y + area.height);
                 area = new Rect(xMin, yMin, Mathf.Max(0f, xMax - xMin), Mathf.Max(0f, yMax - yMin));
             }
-            clips.Push(new Clip { Origin = origin, Area = area });
+            clips.Push(new Clip { Origin = origin, Area = area, View = screenRect });
         }
 
         private static void Pop()

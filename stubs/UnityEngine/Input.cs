@@ -72,6 +72,16 @@ namespace UnityEngine
             PendingClick = new Vector2(x, yFromTop);
         }
 
+        /// <summary>Stand-in: moves the mouse to (x, yFromTop) and turns the wheel by lines (positive scrolls down) for the next frame's OnGUI (GUI.EndScrollView).</summary>
+        public static void Wheel(float x, float yFromTop, float lines)
+        {
+            SetMousePosition(x, Screen.height - yFromTop);
+            PendingWheel = lines;
+        }
+
+        /// <summary>Stand-in: the wheel lines not yet taken by a scroll view.</summary>
+        public static float PendingWheel { get; private set; }
+
         /// <summary>Stand-in: the click not yet taken by a GUI.Button, in pixels from the top-left corner.</summary>
         public static Vector2? PendingClick { get; private set; }
 
@@ -80,10 +90,16 @@ namespace UnityEngine
             PendingClick = null;
         }
 
-        /// <summary>End of a frame: an untaken click is dropped; the key state is remembered for GetKeyDown/GetKeyUp.</summary>
+        internal static void ConsumeWheel()
+        {
+            PendingWheel = 0f;
+        }
+
+        /// <summary>End of a frame: an untaken click or wheel turn is dropped; the key state is remembered for GetKeyDown/GetKeyUp.</summary>
         internal static void EndFrame()
         {
             PendingClick = null;
+            PendingWheel = 0f;
             keysDownLastFrame.Clear();
             keysDownLastFrame.UnionWith(keysDown);
         }
@@ -94,6 +110,7 @@ namespace UnityEngine
             keysDownLastFrame.Clear();
             mouse = Vector3.zero;
             PendingClick = null;
+            PendingWheel = 0f;
         }
     }
 }
