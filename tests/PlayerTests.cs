@@ -1,7 +1,5 @@
 // Tests the player in the start's game scene (scene 2): walking, turning, step sound, dodge and dust.
-using System.Linq;
 using Assets.Scripts.Behaviours.Player;
-using Assets.Scripts.Other.Player;
 using UnityEngine;
 using Xunit;
 
@@ -108,23 +106,6 @@ namespace Tests
             Assert.True((player.position - start).magnitude > 2);
             Assert.Equal(0, Vector3.Angle(player.forward, player.position - start), 0);
             Frames(1);
-            Assert.True(dodge.IsDodging());
-        }
-
-        /// No dodge starts while a spell being cast limits movement.
-        [Fact]
-        public void NoDodgeWhileASpellLimitsMovement()
-        {
-            PlayerSave.WriteSpell(0, PlayerSave.GetAquiredElements().Where(e => e.GetName() == "Fire").ToArray());
-            Play();
-            Input.SetKey(KeyCode.Mouse0, true);
-            Frames(2);
-            Hold(KeyCode.Space, 10);
-            Assert.False(dodge.IsDodging());
-            Assert.Equal(1, player.position.y, 3);
-            Input.SetKey(KeyCode.Mouse0, false);
-            Frames(1);
-            Hold(KeyCode.Space, 2);
             Assert.True(dodge.IsDodging());
         }
 

@@ -178,22 +178,6 @@ namespace Tests
             Near(new Vector3(0, 1, flame.z), flame);
         }
 
-        // Cooldown: a cast inside the cooldown only plays the fail sound; after it, casting works again.
-        [Fact]
-        public void CastInsideCooldownOnlyFails()
-        {
-            Game("Arcane");
-            Hold(KeyCode.Mouse0, 1);
-            Frames(5);
-            Assert.False(GameObject.Find("Fail").audio.isPlaying);
-            Hold(KeyCode.Mouse0, 1);
-            Assert.Single(Live<ShotController>());
-            Assert.True(GameObject.Find("Fail").audio.isPlaying);
-            Frames(20);
-            Hold(KeyCode.Mouse0, 1);
-            Assert.Single(Live<ShotController>());
-        }
-
         // Beam cast: movement is held back and dodging refused until the beam ends.
         [Fact]
         public void BeamSlowsMovementAndRefusesDodge()

@@ -15,10 +15,6 @@ namespace UnityEngine
 
         public Keyframe[] keys
         {
-            get
-            {
-                return keyList.ToArray();
-            }
             set
             {
                 keyList.Clear();
@@ -28,8 +24,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public int length { get { return keyList.Count; } }
 
         /// <summary>Returns the new key's index, or -1 when a key at that time exists.</summary>
         public int AddKey(Keyframe key)
@@ -44,20 +38,6 @@ namespace UnityEngine
                 return -1;
             }
             keyList.Insert(index, key);
-            return index;
-        }
-
-        /// <summary>Adds a key with smooth tangents (the slope between its neighbours, flat at the ends).</summary>
-        public int AddKey(float time, float value)
-        {
-            int index = AddKey(new Keyframe(time, value));
-            if (index > 0 && index < keyList.Count - 1)
-            {
-                Keyframe prev = keyList[index - 1];
-                Keyframe next = keyList[index + 1];
-                float slope = (next.value - prev.value) / (next.time - prev.time);
-                keyList[index] = new Keyframe(time, value, slope, slope);
-            }
             return index;
         }
 
@@ -93,25 +73,6 @@ namespace UnityEngine
             float s3 = s2 * s;
             return (2f * s3 - 3f * s2 + 1f) * k0.value + (s3 - 2f * s2 + s) * k0.outTangent * dt
                 + (-2f * s3 + 3f * s2) * k1.value + (s3 - s2) * k1.inTangent * dt;
-        }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            if (timeStart == timeEnd)
-            {
-                return new AnimationCurve(new Keyframe(timeStart, valueStart));
-            }
-            float slope = (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            if (timeStart == timeEnd)
-            {
-                return new AnimationCurve(new Keyframe(timeStart, valueStart));
-            }
-            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's script attributes (Unity is not available here): RequireComponent is honoured by AddComponent, SerializeField by Instantiate and the prefab loader; the others only mark.
+// Stand-in for UnityEngine's script attributes (Unity is not available here): RequireComponent is honoured by AddComponent; ExecuteInEditMode only marks.
 using System;
 
 namespace UnityEngine
@@ -12,25 +12,10 @@ namespace UnityEngine
         {
             Types = new[] { requiredComponent };
         }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2)
-        {
-            Types = new[] { requiredComponent, requiredComponent2 };
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-        {
-            Types = new[] { requiredComponent, requiredComponent2, requiredComponent3 };
-        }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ExecuteInEditMode : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute
     {
     }
 }

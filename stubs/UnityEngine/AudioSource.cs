@@ -2,7 +2,7 @@
 namespace UnityEngine
 {
     /// <summary>
-    /// Plays for its clip's length (divided by pitch) from Play, measured with Time.time, or until
+    /// Plays for its clip's length from Play, measured with Time.time, or until
     /// Stop when it loops. Like Unity, playOnAwake starts the clip the source has when it wakes up:
     /// a source added by code wakes before its clip is set, so it only plays when Play is called.
     /// </summary>
@@ -11,7 +11,6 @@ namespace UnityEngine
         private AudioClip clipValue;
         private bool playing;
         private float playStart;
-        private float oneShotEnd = float.NegativeInfinity;
         // Instance id of the source that woke up; a copy made by Instantiate wakes up again.
         private int? awakeId;
 
@@ -26,7 +25,6 @@ namespace UnityEngine
         }
 
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
         public float panLevel { get; set; } = 1f;
@@ -42,7 +40,7 @@ namespace UnityEngine
                 {
                     playing = false;
                 }
-                return playing || Time.time < oneShotEnd;
+                return playing;
             }
         }
 
@@ -61,17 +59,6 @@ namespace UnityEngine
         {
             Wake();
             playing = false;
-            oneShotEnd = float.NegativeInfinity;
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
-            Wake();
-            if (!CanPlay() || clip == null)
-            {
-                return;
-            }
-            oneShotEnd = Mathf.Max(oneShotEnd, Time.time + PlayLength(clip));
         }
 
         /// <summary>Plays the clip on a new "One shot audio" object that is destroyed after the clip's length.</summary>
@@ -108,8 +95,7 @@ namespace UnityEngine
 
         private float PlayLength(AudioClip played)
         {
-            float length = played != null ? played.length : 0f;
-            return pitch > 0f ? length / pitch : length;
+            return played != null ? played.length : 0f;
         }
 
         private void Wake()
@@ -122,7 +108,6 @@ namespace UnityEngine
             awakeId = id;
             playing = playOnAwake && enabled && clipValue != null;
             playStart = Time.time;
-            oneShotEnd = float.NegativeInfinity;
         }
     }
 }

@@ -4,13 +4,12 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using System.Runtime.Serialization;
 
 namespace UnityEngine
 {
     /// <summary>
-    /// Scripts' components get their public and [SerializeField] fields of types Unity serializes copied
-    /// (arrays and List&lt;T&gt; as new containers, [Serializable] classes of the game by value);
+    /// Scripts' components get their public fields of types Unity serializes copied
+    /// (arrays and List&lt;T&gt; as new containers);
     /// the engine's own components (types of this assembly) get all their instance fields copied.
     /// A reference to an object or component inside the copied hierarchy is replaced by its copy.
     /// </summary>
@@ -37,15 +36,7 @@ namespace UnityEngine
             {
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
-            GameObject source = original as GameObject;
-            if (ReferenceEquals(source, null) && original is Component)
-            {
-                source = ((Component)original).gameObject;
-            }
-            if (ReferenceEquals(source, null))
-            {
-                return original.CloneAsset();
-            }
+            GameObject source = (GameObject)original;
 
             var map = new Dictionary<object, object>(new ReferenceComparer());
             var pairs = new List<KeyValuePair<Component, Component>>();
@@ -58,7 +49,7 @@ namespace UnityEngine
                 CopyFields(pair.Key, pair.Value, map);
             }
             EngineLoop.RefreshActivation(copy);
-            return original is GameObject ? (Object)copy : (Object)map[original];
+            return copy;
         }
 
         static GameObject CopyTree(GameObject source, GameObject parent, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs)
@@ -66,7 +57,6 @@ namespace UnityEngine
             var copy = new GameObject(source.name, false);
             copy.SetActiveFlag(source.activeSelf);
             copy.layer = source.layer;
-            copy.tag = source.tag;
             if (parent != null)
             {
                 copy.transform.AttachTo(parent.transform);
@@ -132,10 +122,10 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The fields Unity would serialize: public or [SerializeField], not readonly or [NonSerialized], of a serializable type.</summary>
+        /// <summary>The fields Unity would serialize: public, not readonly or [NonSerialized], of a serializable type.</summary>
         static bool IsSerializedField(FieldInfo field)
         {
-            return (field.IsPublic || field.IsDefined(typeof(SerializeField), false))
+            return field.IsPublic
                 && !field.IsInitOnly
                 && !field.IsNotSerialized
                 && IsSerializableType(field.FieldType, 0);
@@ -159,14 +149,7 @@ namespace UnityEngine
             {
                 return IsSerializableType(type.GetGenericArguments()[0], depth + 1);
             }
-            return IsGameSerializableClass(type);
-        }
-
-        static bool IsGameSerializableClass(Type type)
-        {
-            return type.IsSerializable && !type.IsAbstract && !type.IsGenericType && !type.IsInterface
-                && !typeof(Delegate).IsAssignableFrom(type)
-                && (type.Namespace == null || !type.Namespace.StartsWith("System"));
+            return false;
         }
 
         static object CopyValue(object value, Dictionary<object, object> map, bool engine, int depth)
@@ -204,37 +187,7 @@ namespace UnityEngine
                 }
                 return copy;
             }
-            if (!engine && depth < MaxDepth && !IsEngineType(type) && IsGameSerializableClass(type))
-            {
-                return CopySerializableObject(value, type, map, depth + 1);
-            }
             return value;
-        }
-
-        /// <summary>A [Serializable] class or struct of the game, copied by value (its serialized fields).</summary>
-        static object CopySerializableObject(object value, Type type, Dictionary<object, object> map, int depth)
-        {
-            object copy;
-            try
-            {
-                copy = Activator.CreateInstance(type, true);
-            }
-            catch (MissingMethodException)
-            {
-                copy = FormatterServices.GetUninitializedObject(type);
-            }
-            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            for (Type t = type; t != null && t != typeof(object) && t != typeof(ValueType); t = t.BaseType)
-            {
-                foreach (FieldInfo field in t.GetFields(flags))
-                {
-                    if (IsSerializedField(field))
-                    {
-                        field.SetValue(copy, CopyValue(field.GetValue(value), map, false, depth));
-                    }
-                }
-            }
-            return copy;
         }
     }
 }

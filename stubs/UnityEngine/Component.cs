@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine's Component and Behaviour (Unity is not available here): a part of a GameObject that forwards lookups to it.
-using System;
-
 namespace UnityEngine
 {
     public class Component : Object
@@ -33,17 +31,6 @@ namespace UnityEngine
             }
         }
 
-        public string tag
-        {
-            get { return ownerObject.tag; }
-            set { ownerObject.tag = value; }
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return ownerObject.GetComponent(type);
-        }
-
         public T GetComponent<T>()
         {
             return ownerObject.GetComponent<T>();
@@ -64,11 +51,6 @@ namespace UnityEngine
             return ownerObject.GetComponentsInChildren<T>(includeInactive);
         }
 
-        public void SendMessage(string methodName, object value = null)
-        {
-            ownerObject.SendMessage(methodName, value);
-        }
-
         public Renderer renderer
         {
             get { return GetComponent<Renderer>(); }
@@ -82,25 +64,6 @@ namespace UnityEngine
         /// <summary>Called by the loop once a frame, before Update, for enabled engine components on active scene objects.</summary>
         internal virtual void EngineStep(float deltaTime)
         {
-        }
-
-        internal override void DestroyNow()
-        {
-            if (this is Transform)
-            {
-                Debug.LogError("Destroying the Transform component is not allowed; destroy the GameObject instead");
-                return;
-            }
-            if (!ReferenceEquals(ownerObject, null))
-            {
-                if (ownerObject.IsPrefabAsset)
-                {
-                    Debug.LogError("Destroying assets is not permitted (" + name + ")");
-                    return;
-                }
-                ownerObject.RemoveComponent(this);
-            }
-            isDestroyed = true;
         }
     }
 

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine's GUI, GUIUtility and ScaleMode (Unity is not available here): records what OnGUI drew, answers clicks.
 using System.Collections.Generic;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -12,7 +11,7 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Nothing is drawn: each Label, Button, DrawTexture and Box of this frame is added to Drawn
+    /// Nothing is drawn: each Label, Button and DrawTexture of this frame is added to Drawn
     /// with its absolute screen rect (top-left origin, after group and scroll offsets; a rotation
     /// by GUI.matrix is not applied). Button is true when the pending click of Input lies in its
     /// rect and in every enclosing group and scroll view, and then takes the click.
@@ -25,13 +24,6 @@ namespace UnityEngine
             public Rect Rect { get; set; }
             public string Text { get; set; }
             public string TextureName { get; set; }
-
-            public override string ToString()
-            {
-                string what = Text != null ? "\"" + Text + "\"" : "[" + TextureName + "]";
-                return string.Format(CultureInfo.InvariantCulture, "{0} {1} at ({2}, {3}, {4}, {5})",
-                    Kind, what, Rect.x, Rect.y, Rect.width, Rect.height);
-            }
         }
 
         private struct Clip
@@ -73,19 +65,9 @@ namespace UnityEngine
             get { return clips.Count > 0 ? clips.Peek().Origin : Vector2.zero; }
         }
 
-        public static void Label(Rect position, string text)
-        {
-            Label(position, text, skin.label);
-        }
-
         public static void Label(Rect position, string text, GUIStyle style)
         {
             Record("Label", position, text, null);
-        }
-
-        public static void Box(Rect position, string text)
-        {
-            Record("Box", position, text, null);
         }
 
         public static bool Button(Rect position, string text)

@@ -5,24 +5,15 @@ namespace UnityEngine
     {
         private GUIStyle buttonStyle = new GUIStyle();
         private GUIStyle labelStyle = new GUIStyle();
-        private GUIStyle boxStyle = new GUIStyle();
 
         public GUIStyle button
         {
             get { return buttonStyle; }
-            set { buttonStyle = value ?? new GUIStyle(); }
         }
 
         public GUIStyle label
         {
             get { return labelStyle; }
-            set { labelStyle = value ?? new GUIStyle(); }
-        }
-
-        public GUIStyle box
-        {
-            get { return boxStyle; }
-            set { boxStyle = value ?? new GUIStyle(); }
         }
     }
 
@@ -45,7 +36,6 @@ namespace UnityEngine
         public GUIStyleState normal
         {
             get { return normalState; }
-            set { normalState = value ?? new GUIStyleState(); }
         }
     }
 

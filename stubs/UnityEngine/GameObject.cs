@@ -51,8 +51,6 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public string tag { get; set; } = "Untagged";
-
         public bool activeSelf
         {
             get { return active; }
@@ -140,11 +138,6 @@ namespace UnityEngine
             return component;
         }
 
-        internal void RemoveComponent(Component component)
-        {
-            components.Remove(component);
-        }
-
         public Component GetComponent(Type type)
         {
             foreach (Component c in components)
@@ -217,7 +210,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>An active scene object by name, or by a path such as "Parent/Child" ("/Root/Child" from a root).</summary>
+        /// <summary>An active scene object by name.</summary>
         public static GameObject Find(string name)
         {
             foreach (GameObject go in EngineLoop.SceneList)
@@ -226,31 +219,12 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (name.IndexOf('/') < 0)
-                {
-                    if (go.name == name)
-                    {
-                        return go;
-                    }
-                    continue;
-                }
-                string path = go.PathInScene();
-                if (name.StartsWith("/") ? path == name : path.EndsWith("/" + name))
+                if (go.name == name)
                 {
                     return go;
                 }
             }
             return null;
-        }
-
-        string PathInScene()
-        {
-            string path = "";
-            for (Transform t = transformComponent; !ReferenceEquals(t, null); t = t.parent)
-            {
-                path = "/" + t.gameObject.name + path;
-            }
-            return path;
         }
 
         /// <summary>Calls the named method (any visibility, base classes too) on every MonoBehaviour of this active scene object.</summary>

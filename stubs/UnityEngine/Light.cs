@@ -5,12 +5,10 @@ namespace UnityEngine
     {
         public Color color { get; set; } = Color.white;
         public float intensity { get; set; } = 1f;
-        public float range { get; set; } = 10f;
     }
 
     public class LensFlare : Behaviour
     {
         public Color color { get; set; } = Color.white;
-        public float brightness { get; set; } = 1f;
     }
 }

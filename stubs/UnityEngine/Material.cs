@@ -13,38 +13,12 @@ namespace UnityEngine
             colors["_Color"] = Color.white;
         }
 
-        public Material(Shader shader) : this()
-        {
-            this.shader = shader;
-        }
-
-        public Material(Material source)
-        {
-            name = source.name;
-            shader = source.shader;
-            mainTexture = source.mainTexture;
-            colors = new Dictionary<string, Color>(source.colors);
-        }
-
         public Shader shader { get; set; }
         public Texture mainTexture { get; set; }
-
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
 
         public void SetColor(string propertyName, Color value)
         {
             colors[propertyName] = value;
-        }
-
-        /// <summary>The colour last set under that name; clear black when none was set.</summary>
-        public Color GetColor(string propertyName)
-        {
-            Color value;
-            return colors.TryGetValue(propertyName, out value) ? value : new Color(0f, 0f, 0f, 0f);
         }
     }
 

@@ -1,6 +1,5 @@
 // Stand-in for Unity's script messages (Unity is not available here): finds Awake, Update, OnGUI... by name on a MonoBehaviour (any visibility, base classes too) and calls it.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -56,12 +55,7 @@ namespace UnityEngine
             try
             {
                 object[] arguments = method.GetParameters().Length == 0 ? null : new[] { argument };
-                object result = method.Invoke(behaviour, arguments);
-                IEnumerator routine = result as IEnumerator;
-                if (routine != null && name == "Start")
-                {
-                    behaviour.StartCoroutine(routine);
-                }
+                method.Invoke(behaviour, arguments);
             }
             catch (TargetInvocationException e)
             {

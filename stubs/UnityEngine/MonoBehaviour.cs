@@ -33,11 +33,6 @@ namespace UnityEngine
             return coroutine;
         }
 
-        public void StopAllCoroutines()
-        {
-            StopCoroutinesInternal();
-        }
-
         internal void StopCoroutinesInternal()
         {
             foreach (Coroutine coroutine in coroutines)
@@ -63,15 +58,6 @@ namespace UnityEngine
             }
             coroutines.RemoveAll(c => c.IsDone);
         }
-
-        internal override void DestroyNow()
-        {
-            base.DestroyNow();
-            if (isDestroyed)
-            {
-                StopCoroutinesInternal();
-            }
-        }
     }
 
     public class YieldInstruction
@@ -88,7 +74,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A running routine: a stack of enumerators (a yielded IEnumerator runs nested) and what it waits for.</summary>
+    /// <summary>A running routine: a stack holding its enumerator, and when it resumes.</summary>
     public sealed class Coroutine : YieldInstruction
     {
         const float TimeEpsilon = 1e-4f;
@@ -96,7 +82,6 @@ namespace UnityEngine
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         int resumeFrame;
         float resumeTime;
-        Coroutine waitingOn;
 
         internal Coroutine(IEnumerator routine)
         {
@@ -110,7 +95,6 @@ namespace UnityEngine
             get
             {
                 return !IsDone
-                    && (waitingOn == null || waitingOn.IsDone)
                     && Time.frameCount >= resumeFrame
                     && Time.time >= resumeTime - TimeEpsilon;
             }
@@ -125,7 +109,6 @@ namespace UnityEngine
         /// <summary>Runs until the next yield that waits (or the end).</summary>
         internal void Advance()
         {
-            waitingOn = null;
             resumeTime = 0f;
             while (!IsDone && stack.Count > 0)
             {
@@ -151,21 +134,6 @@ namespace UnityEngine
                     continue;
                 }
                 object yielded = top.Current;
-                if (yielded is IEnumerator nested)
-                {
-                    stack.Push(nested);
-                    continue;
-                }
-                if (yielded is Coroutine other)
-                {
-                    if (other.IsDone)
-                    {
-                        continue;
-                    }
-                    waitingOn = other;
-                    resumeFrame = Time.frameCount + 1;
-                    return;
-                }
                 resumeFrame = Time.frameCount + 1;
                 if (yielded is WaitForSeconds wait)
                 {

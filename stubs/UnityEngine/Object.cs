@@ -109,15 +109,6 @@ namespace UnityEngine
             isDestroyed = true;
         }
 
-        /// <summary>A copy of a plain asset (not a GameObject or Component) with a new instance id.</summary>
-        internal Object CloneAsset()
-        {
-            var copy = (Object)MemberwiseClone();
-            copy.instanceId = nextInstanceId++;
-            copy.objectName = objectName + "(Clone)";
-            return copy;
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject;
@@ -162,12 +153,6 @@ namespace UnityEngine
             var result = new T[found.Length];
             Array.Copy(found, result, found.Length);
             return result;
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            T[] found = FindObjectsOfType<T>();
-            return found.Length > 0 ? found[0] : null;
         }
     }
 }

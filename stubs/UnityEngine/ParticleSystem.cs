@@ -21,11 +21,9 @@ namespace UnityEngine
         public Color startColor { get; set; } = Color.white;
         public float startSize { get; set; } = 1f;
         public float startLifetime { get; set; } = 5f;
-        public float startSpeed { get; set; } = 5f;
         public float emissionRate { get; set; } = 10f;
         public bool loop { get; set; } = true;
         public float duration { get; set; } = 5f;
-        public bool playOnAwake { get; set; } = true;
 
         public bool isPlaying
         {
@@ -88,8 +86,8 @@ namespace UnityEngine
         internal override void EngineStep(float deltaTime)
         {
             Advance();
-            // Like Unity, a system that plays on awake plays again when its object is active again.
-            if (playOnAwake && lastStepFrame >= 0 && Time.frameCount > lastStepFrame + 1)
+            // Like Unity, a system (each plays on awake) plays again when its object is active again.
+            if (lastStepFrame >= 0 && Time.frameCount > lastStepFrame + 1)
             {
                 Play(false);
             }
@@ -108,7 +106,7 @@ namespace UnityEngine
             if (awakeId != id && gameObject != null && !gameObject.IsPrefabAsset && gameObject.activeInHierarchy)
             {
                 awakeId = id;
-                playing = playOnAwake;
+                playing = true;
                 playStart = Time.time;
                 emissionEnd = float.NegativeInfinity;
             }

@@ -4,14 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode
-    {
-        Force = 0,
-        Acceleration = 5,
-        Impulse = 1,
-        VelocityChange = 2
-    }
-
     [Flags]
     public enum CollisionFlags
     {
@@ -27,25 +19,17 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; internal set; }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 
-    /// <summary>What OnCollisionEnter receives: the other side of the contact.</summary>
+    /// <summary>What OnCollisionEnter receives (the stand-in tells nothing about the contact).</summary>
     public class Collision
     {
-        public Collider collider { get; internal set; }
-        public Rigidbody rigidbody { get; internal set; }
-        public Vector3 relativeVelocity { get; internal set; }
-        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 
     public static class Physics
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = -1;
 
         /// <summary>Tolerance for touching boxes.</summary>
         internal const float Epsilon = 1e-4f;
@@ -55,33 +39,14 @@ namespace UnityEngine
         public static Vector3 gravity
         {
             get { return gravityValue; }
-            set { gravityValue = value; }
         }
 
         /// <summary>A contact slower than this along its normal does not bounce.</summary>
         public static float bounceThreshold = 2f;
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit hit;
-            return Raycast(origin, direction, out hit, maxDistance, layerMask);
-        }
-
-        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit hit;
-            return Raycast(ray.origin, ray.direction, out hit, maxDistance, layerMask);
-        }
-
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
-        }
-
-        public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit hit;
-            return Linecast(start, end, out hit, layerMask);
         }
 
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers)
@@ -91,8 +56,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The nearest hit within maxDistance among enabled, non-trigger colliders on layers in the
-        /// mask; a collider containing the origin is not hit.
+        /// The nearest hit within maxDistance among colliders on layers in the mask; a collider
+        /// containing the origin is not hit.
         /// </summary>
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
@@ -107,7 +72,7 @@ namespace UnityEngine
             bool found = false;
             foreach (Collider c in ActiveColliders())
             {
-                if (c.isTrigger || (layerMask & (1 << c.gameObject.layer)) == 0)
+                if ((layerMask & (1 << c.gameObject.layer)) == 0)
                 {
                     continue;
                 }
@@ -168,13 +133,13 @@ namespace UnityEngine
             return enter <= exit && exit >= 0f;
         }
 
-        /// <summary>Enabled colliders with a shape on active scene objects.</summary>
+        /// <summary>Colliders with a shape on active scene objects.</summary>
         internal static List<Collider> ActiveColliders()
         {
             var result = new List<Collider>();
             foreach (Collider c in Object.FindObjectsOfType<Collider>())
             {
-                if (c.enabled && c.HasShape)
+                if (c.HasShape)
                 {
                     result.Add(c);
                 }
@@ -182,13 +147,13 @@ namespace UnityEngine
             return result;
         }
 
-        /// <summary>Non-trigger colliders that do not belong to the given object or its children.</summary>
+        /// <summary>Colliders that do not belong to the given object or its children.</summary>
         internal static List<Collider> Obstacles(Transform self)
         {
             var result = new List<Collider>();
             foreach (Collider c in ActiveColliders())
             {
-                if (c.isTrigger || IsSelfOrChild(c.transform, self))
+                if (IsSelfOrChild(c.transform, self))
                 {
                     continue;
                 }

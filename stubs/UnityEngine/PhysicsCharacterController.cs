@@ -5,25 +5,21 @@ namespace UnityEngine
     {
         private float fallSpeed;
 
-        public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
 
         /// <summary>True when the last Move was blocked going down.</summary>
         public bool isGrounded { get; private set; }
 
-        /// <summary>The distance actually moved by the last Move, per second.</summary>
-        public Vector3 velocity { get; private set; }
-
         internal override void GetLocalBox(out Vector3 boxCenter, out Vector3 boxSize)
         {
-            boxCenter = center;
+            boxCenter = Vector3.zero;
             boxSize = new Vector3(radius * 2f, Mathf.Max(height, radius * 2f), radius * 2f);
         }
 
         /// <summary>
         /// Moves by the motion, vertical axis first, then x and z, each stopped by the first
-        /// non-trigger collider in the way, so it stands on the ground and slides along walls.
+        /// collider in the way, so it stands on the ground and slides along walls.
         /// </summary>
         public CollisionFlags Move(Vector3 motion)
         {
@@ -45,7 +41,6 @@ namespace UnityEngine
             Vector3 movement = new Vector3(moved[0], moved[1], moved[2]);
             transform.position = transform.position + movement;
             isGrounded = (flags & CollisionFlags.Below) != 0;
-            velocity = Time.deltaTime > 0f ? movement / Time.deltaTime : Vector3.zero;
             return flags;
         }
 

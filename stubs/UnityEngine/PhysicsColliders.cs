@@ -3,46 +3,6 @@ namespace UnityEngine
 {
     public class Collider : Component
     {
-        private bool isEnabled = true;
-
-        public bool enabled
-        {
-            get { return isEnabled; }
-            set { isEnabled = value; }
-        }
-
-        public bool isTrigger { get; set; }
-
-        /// <summary>The world-space box: position + center * lossyScale, size * lossyScale.</summary>
-        public Bounds bounds
-        {
-            get
-            {
-                float[] min, max;
-                GetWorldBox(out min, out max);
-                return new Bounds(
-                    new Vector3((min[0] + max[0]) / 2f, (min[1] + max[1]) / 2f, (min[2] + max[2]) / 2f),
-                    new Vector3(max[0] - min[0], max[1] - min[1], max[2] - min[2]));
-            }
-        }
-
-        /// <summary>The Rigidbody on this object or the nearest parent, or null.</summary>
-        public Rigidbody attachedRigidbody
-        {
-            get
-            {
-                for (Transform t = transform; t != null; t = t.parent)
-                {
-                    Rigidbody body = t.gameObject.GetComponent<Rigidbody>();
-                    if (body != null)
-                    {
-                        return body;
-                    }
-                }
-                return null;
-            }
-        }
-
         /// <summary>False for a collider with nothing to collide with (a MeshCollider without a mesh).</summary>
         internal virtual bool HasShape
         {
@@ -92,37 +52,19 @@ namespace UnityEngine
 
     public class SphereCollider : Collider
     {
-        public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
 
         internal override void GetLocalBox(out Vector3 boxCenter, out Vector3 boxSize)
         {
-            boxCenter = center;
+            boxCenter = Vector3.zero;
             boxSize = new Vector3(radius * 2f, radius * 2f, radius * 2f);
         }
     }
 
-    /// <summary>The box of its mesh's bounds; without a mesh of its own it uses the MeshFilter's.</summary>
+    /// <summary>The box of its mesh's bounds.</summary>
     public class MeshCollider : Collider
     {
-        private Mesh mesh;
-
-        public Mesh sharedMesh
-        {
-            get
-            {
-                if (mesh == null)
-                {
-                    MeshFilter filter = GetComponent<MeshFilter>();
-                    if (filter != null)
-                    {
-                        mesh = filter.sharedMesh;
-                    }
-                }
-                return mesh;
-            }
-            set { mesh = value; }
-        }
+        public Mesh sharedMesh { get; set; }
 
         internal override bool HasShape
         {

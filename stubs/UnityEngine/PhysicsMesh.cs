@@ -18,12 +18,5 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         public Mesh sharedMesh { get; set; }
-
-        /// <summary>The same mesh as sharedMesh (the stand-in makes no per-object copy).</summary>
-        public Mesh mesh
-        {
-            get { return sharedMesh; }
-            set { sharedMesh = value; }
-        }
     }
 }

@@ -10,57 +10,28 @@ namespace UnityEngine
 
         public Vector3 velocity { get; set; }
         public float mass { get; set; } = 1f;
-        public float drag { get; set; }
-        public bool useGravity { get; set; } = true;
-        public bool isKinematic { get; set; }
 
         /// <summary>Stand-in only: the share of the speed along a contact normal kept (reversed) on a bounce.</summary>
         public float bounciness = 0.6f;
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        public void AddForce(Vector3 force)
         {
-            switch (mode)
-            {
-                case ForceMode.Force:
-                    velocity += force / mass * Time.deltaTime;
-                    break;
-                case ForceMode.Acceleration:
-                    velocity += force * Time.deltaTime;
-                    break;
-                case ForceMode.Impulse:
-                    velocity += force / mass;
-                    break;
-                default:
-                    velocity += force;
-                    break;
-            }
+            velocity += force / mass * Time.deltaTime;
         }
 
         /// <summary>
-        /// Applies gravity and drag, then moves axis by axis against the other non-trigger colliders;
+        /// Applies gravity, then moves axis by axis against the other colliders;
         /// a blocked axis has its velocity reversed and scaled by bounciness (stopped below
         /// Physics.bounceThreshold). OnCollisionEnter goes to both objects when a contact begins.
         /// </summary>
         internal override void EngineStep(float deltaTime)
         {
-            if (isKinematic)
-            {
-                touching = new Collider[0];
-                return;
-            }
             Vector3 v = velocity;
-            if (useGravity)
-            {
-                v += Physics.gravity * deltaTime;
-            }
-            if (drag > 0f)
-            {
-                v *= Mathf.Clamp01(1f - drag * deltaTime);
-            }
+            v += Physics.gravity * deltaTime;
             Collider own = null;
             foreach (Collider c in GetComponents<Collider>())
             {
-                if (c.enabled && !c.isTrigger && c.HasShape)
+                if (c.HasShape)
                 {
                     own = c;
                     break;
@@ -80,7 +51,6 @@ namespace UnityEngine
             float[] speed = { v.x, v.y, v.z };
             float[] moved = new float[3];
             var contacts = new List<Collider>();
-            Vector3 impactVelocity = v;
             for (int axis = 0; axis < 3; axis++)
             {
                 Collider blocker;
@@ -106,12 +76,10 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                Rigidbody otherBody = other.attachedRigidbody;
-                Vector3 relative = impactVelocity - (otherBody != null ? otherBody.velocity : Vector3.zero);
-                gameObject.SendMessage("OnCollisionEnter", new Collision { collider = other, rigidbody = otherBody, relativeVelocity = relative });
+                gameObject.SendMessage("OnCollisionEnter", new Collision());
                 if (other != null && other.gameObject != null)
                 {
-                    other.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = own, rigidbody = this, relativeVelocity = relative * -1f });
+                    other.gameObject.SendMessage("OnCollisionEnter", new Collision());
                 }
             }
         }

@@ -111,7 +111,7 @@ namespace UnityEngine
         {
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
             FieldInfo field = target.GetType().GetField(member, flags);
-            if (field != null && (field.IsPublic || field.IsDefined(typeof(SerializeField), false)))
+            if (field != null && field.IsPublic)
             {
                 field.SetValue(target, Parse(value, field.FieldType, objects));
                 return;

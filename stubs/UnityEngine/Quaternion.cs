@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine's Quaternion (Unity is not available here).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -41,10 +40,6 @@ namespace UnityEngine
                     ez = 0;
                 }
                 return new Vector3(To360(ex), To360(ey), To360(ez));
-            }
-            set
-            {
-                this = Euler(value);
             }
         }
 
@@ -155,32 +150,6 @@ namespace UnityEngine
             Vector3 u = new Vector3(q.x, q.y, q.z);
             Vector3 t = 2f * Vector3.Cross(u, v);
             return v + q.w * t + Vector3.Cross(u, t);
-        }
-
-        /// <summary>Approximate, as in Unity.</summary>
-        public static bool operator ==(Quaternion a, Quaternion b)
-        {
-            return Dot(a, b) > 0.999999f;
-        }
-
-        public static bool operator !=(Quaternion a, Quaternion b)
-        {
-            return !(a == b);
-        }
-
-        public override bool Equals(object other)
-        {
-            return other is Quaternion q && x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w);
-        }
-
-        public override int GetHashCode()
-        {
-            return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
         }
     }
 }

@@ -21,43 +21,31 @@ namespace UnityEngine
         public float xMin
         {
             get { return x; }
-            set { float oldMax = xMax; x = value; width = oldMax - value; }
         }
 
         public float yMin
         {
             get { return y; }
-            set { float oldMax = yMax; y = value; height = oldMax - value; }
         }
 
         public float xMax
         {
             get { return x + width; }
-            set { width = value - x; }
         }
 
         public float yMax
         {
             get { return y + height; }
-            set { height = value - y; }
         }
 
         public Vector2 position
         {
             get { return new Vector2(x, y); }
-            set { x = value.x; y = value.y; }
-        }
-
-        public Vector2 size
-        {
-            get { return new Vector2(width, height); }
-            set { width = value.x; height = value.y; }
         }
 
         public Vector2 center
         {
             get { return new Vector2(x + width / 2f, y + height / 2f); }
-            set { x = value.x - width / 2f; y = value.y - height / 2f; }
         }
 
         /// <summary>Min edges inclusive, max edges exclusive.</summary>

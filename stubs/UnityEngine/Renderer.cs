@@ -4,40 +4,20 @@ namespace UnityEngine
     public class Renderer : Component
     {
         private Material shared;
-        // Instance id of the renderer that owns `shared` as its own copy; a copy made by
-        // Instantiate makes its own again on first access, as Unity does.
-        private int? instanceOwnerId;
 
         public bool enabled { get; set; } = true;
 
-        public Material sharedMaterial
-        {
-            get { return shared; }
-            set
-            {
-                shared = value;
-                instanceOwnerId = null;
-            }
-        }
-
-        /// <summary>This renderer's own material, copied from sharedMaterial (or a new default one) on first access.</summary>
+        /// <summary>This renderer's own material, a new default one made on first access.</summary>
         public Material material
         {
             get
             {
-                int id = GetInstanceID();
-                if (instanceOwnerId != id)
+                if (shared == null)
                 {
-                    shared = shared != null ? new Material(shared) : new Material();
+                    shared = new Material();
                     shared.name += " (Instance)";
-                    instanceOwnerId = id;
                 }
                 return shared;
-            }
-            set
-            {
-                shared = value;
-                instanceOwnerId = GetInstanceID();
             }
         }
     }

@@ -11,10 +11,9 @@ namespace UnityEngine
         static readonly string[] Extensions = { ".prefab", ".png", ".wav", ".xml", ".txt", ".bytes" };
 
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
-        static readonly HashSet<string> loading = new HashSet<string>();
 
-        /// <summary>Stand-in: the folder that plays Unity's Resources folders (default: Resources beside the running program).</summary>
-        public static string Root { get; set; } = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources");
+        /// <summary>Stand-in: the folder that plays Unity's Resources folders (Resources beside the running program).</summary>
+        public static string Root { get; } = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources");
 
         public static Object Load(string path)
         {
@@ -56,11 +55,6 @@ namespace UnityEngine
             return LoadAll(path, typeof(Object)).ToArray();
         }
 
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            return LoadAll(path, typeof(T)).ConvertAll(o => (T)o).ToArray();
-        }
-
         static List<Object> LoadAll(string path, Type type)
         {
             var found = new List<Object>();
@@ -98,18 +92,7 @@ namespace UnityEngine
             switch (Path.GetExtension(file).ToLowerInvariant())
             {
                 case ".prefab":
-                    if (!loading.Add(key))
-                    {
-                        throw new InvalidDataException("Resources: " + file + " refers to itself through res: references");
-                    }
-                    try
-                    {
-                        asset = PrefabLoader.Load(file, name);
-                    }
-                    finally
-                    {
-                        loading.Remove(key);
-                    }
+                    asset = PrefabLoader.Load(file, name);
                     break;
                 case ".png":
                     var texture = new Texture2D(0, 0);

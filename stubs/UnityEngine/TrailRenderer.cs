@@ -4,7 +4,6 @@ namespace UnityEngine
     public class TrailRenderer : Renderer
     {
         public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
         public float time { get; set; } = 5f;
     }
 }

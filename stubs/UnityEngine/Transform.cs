@@ -38,12 +38,6 @@ namespace UnityEngine
             set { localScaleValue = value; }
         }
 
-        public Vector3 localEulerAngles
-        {
-            get { return localRotationValue.eulerAngles; }
-            set { localRotationValue = Quaternion.Euler(value); }
-        }
-
         public Vector3 position
         {
             get { return parentTransform == null ? localPositionValue : parentTransform.TransformPoint(localPositionValue); }
@@ -74,98 +68,48 @@ namespace UnityEngine
             set { rotation = Quaternion.LookRotation(value); }
         }
 
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-            set { rotation = FromToRotation(Vector3.right, value); }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-            set { rotation = FromToRotation(Vector3.up, value); }
-        }
-
-        static Quaternion FromToRotation(Vector3 from, Vector3 to)
-        {
-            Vector3 axis = Vector3.Cross(from, to);
-            float angle = Vector3.Angle(from, to);
-            if (axis.magnitude < 1e-6f)
-            {
-                if (Vector3.Dot(from, to) >= 0f)
-                {
-                    return Quaternion.identity;
-                }
-                // Opposite directions: turn half a circle about any axis perpendicular to from.
-                axis = Vector3.Cross(from, Mathf.Abs(from.x) < 0.9f ? Vector3.right : Vector3.up);
-            }
-            return Quaternion.AngleAxis(angle, axis.normalized);
-        }
-
+        /// <summary>Setting moves this under the value (null: to the root), keeping the world position, rotation and scale.</summary>
         public Transform parent
         {
             get { return parentTransform; }
-            set { SetParent(value, true); }
-        }
-
-        public Transform root
-        {
-            get
+            set
             {
-                Transform t = this;
-                while (t.parentTransform != null)
+                Transform parent = value;
+                if (IsNull(parent))
                 {
-                    t = t.parentTransform;
+                    parent = null;
                 }
-                return t;
-            }
-        }
-
-        public void SetParent(Transform parent)
-        {
-            SetParent(parent, true);
-        }
-
-        /// <summary>Moves this under parent (null: to the root); worldPositionStays keeps the world position, rotation and scale.</summary>
-        public void SetParent(Transform parent, bool worldPositionStays)
-        {
-            if (IsNull(parent))
-            {
-                parent = null;
-            }
-            if (ReferenceEquals(parent, parentTransform))
-            {
-                return;
-            }
-            if (parent != null && (parent == this || parent.IsDescendantOf(this)))
-            {
-                Debug.LogError("SetParent: " + name + " cannot be parented to itself or to one of its children");
-                return;
-            }
-            if (parent != null && parent.gameObject.IsPrefabAsset != gameObject.IsPrefabAsset)
-            {
-                Debug.LogError("SetParent: a prefab asset and a scene object cannot be parented to each other (" + name + ")");
-                return;
-            }
-            Vector3 worldPosition = position;
-            Quaternion worldRotation = rotation;
-            Vector3 worldScale = lossyScale;
-            if (parentTransform != null)
-            {
-                parentTransform.children.Remove(this);
-            }
-            parentTransform = parent;
-            if (parent != null)
-            {
-                parent.children.Add(this);
-            }
-            if (worldPositionStays)
-            {
+                if (ReferenceEquals(parent, parentTransform))
+                {
+                    return;
+                }
+                if (parent != null && (parent == this || parent.IsDescendantOf(this)))
+                {
+                    Debug.LogError("SetParent: " + name + " cannot be parented to itself or to one of its children");
+                    return;
+                }
+                if (parent != null && parent.gameObject.IsPrefabAsset != gameObject.IsPrefabAsset)
+                {
+                    Debug.LogError("SetParent: a prefab asset and a scene object cannot be parented to each other (" + name + ")");
+                    return;
+                }
+                Vector3 worldPosition = position;
+                Quaternion worldRotation = rotation;
+                Vector3 worldScale = lossyScale;
+                if (parentTransform != null)
+                {
+                    parentTransform.children.Remove(this);
+                }
+                parentTransform = parent;
+                if (parent != null)
+                {
+                    parent.children.Add(this);
+                }
                 position = worldPosition;
                 rotation = worldRotation;
                 localScaleValue = parent == null ? worldScale : DivideScale(worldScale, parent.lossyScale);
+                EngineLoop.RefreshActivation(gameObject);
             }
-            EngineLoop.RefreshActivation(gameObject);
         }
 
         /// <summary>Removes this from its parent's children without any world-space bookkeeping (for Destroy).</summary>
@@ -208,28 +152,17 @@ namespace UnityEngine
             return children[index];
         }
 
-        /// <summary>A direct child by name (inactive ones too); "a/b" walks down a path.</summary>
+        /// <summary>A direct child by name (inactive ones too).</summary>
         public Transform Find(string name)
         {
-            Transform current = this;
-            foreach (string part in name.Split('/'))
+            foreach (Transform child in children)
             {
-                Transform next = null;
-                foreach (Transform child in current.children)
+                if (child.name == name)
                 {
-                    if (child.name == part)
-                    {
-                        next = child;
-                        break;
-                    }
+                    return child;
                 }
-                if (next == null)
-                {
-                    return null;
-                }
-                current = next;
             }
-            return current;
+            return null;
         }
 
         public Vector3 TransformPoint(Vector3 position)
@@ -242,16 +175,6 @@ namespace UnityEngine
         {
             Vector3 inParent = parentTransform == null ? position : parentTransform.InverseTransformPoint(position);
             return DivideScale(Quaternion.Inverse(localRotationValue) * (inParent - localPositionValue), localScaleValue);
-        }
-
-        public Vector3 TransformDirection(Vector3 direction)
-        {
-            return rotation * direction;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
         }
 
         public Matrix4x4 localToWorldMatrix
