@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine's GUI, GUIUtility and ScaleMode (Unity is not available here): records what OnGUI drew, answers clicks.
 using System.Collections.Generic;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -12,7 +11,7 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Nothing is drawn: each Label, Button, DrawTexture and Box of this frame is added to Drawn
+    /// Nothing is drawn: each Label, Button and DrawTexture of this frame is added to Drawn
     /// with its absolute screen rect (top-left origin, after group and scroll offsets, then placed
     /// by GUI.matrix: the bounding rect of its turned corners). Button is true when the pending
     /// click of Input lies in that rect and in every enclosing group and scroll view, and then
@@ -27,13 +26,6 @@ namespace UnityEngine
             public Rect Rect { get; set; }
             public string Text { get; set; }
             public string TextureName { get; set; }
-
-            public override string ToString()
-            {
-                string what = Text != null ? "\"" + Text + "\"" : "[" + TextureName + "]";
-                return string.Format(CultureInfo.InvariantCulture, "{0} {1} at ({2}, {3}, {4}, {5})",
-                    Kind, what, Rect.x, Rect.y, Rect.width, Rect.height);
-            }
         }
 
         private struct Clip
@@ -82,19 +74,9 @@ namespace UnityEngine
             get { return clips.Count > 0 ? clips.Peek().Origin : Vector2.zero; }
         }
 
-        public static void Label(Rect position, string text)
-        {
-            Label(position, text, skin.label);
-        }
-
         public static void Label(Rect position, string text, GUIStyle style)
         {
             Record("Label", position, text, null);
-        }
-
-        public static void Box(Rect position, string text)
-        {
-            Record("Box", position, text, null);
         }
 
         public static bool Button(Rect position, string text)
@@ -144,11 +126,6 @@ namespace UnityEngine
             Pop();
         }
 
-        public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect)
-        {
-            return BeginScrollView(position, scrollPosition, viewRect, false, false);
-        }
-
         /// <summary>Content drawn at viewRect's corner shows at the view's corner, moved by the scroll position (clamped to the content).</summary>
         public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect,
             bool alwaysShowHorizontal, bool alwaysShowVertical)
@@ -164,11 +141,6 @@ namespace UnityEngine
                 Mathf.Clamp(scrollPosition.y, 0f, Mathf.Max(0f, viewRect.height - position.height)));
             Push(new Vector2(screenRect.x - viewRect.x - scroll.x, screenRect.y - viewRect.y - scroll.y), screenRect);
             return scroll;
-        }
-
-        public static void EndScrollView()
-        {
-            Pop();
         }
 
         public static void EndScrollView(bool handleScrollWheel)
