@@ -66,7 +66,8 @@ namespace UnityEngine
                     Console.Error.WriteLine("[Error] " + condition);
                     break;
                 case LogType.Exception:
-                    Console.Error.WriteLine("[Exception] " + condition + Environment.NewLine + stackTrace);
+                    // The stack trace is the exception's full text, which begins with the condition.
+                    Console.Error.WriteLine("[Exception] " + stackTrace);
                     break;
             }
             Application.LogCallback callback = Application.logCallback;
