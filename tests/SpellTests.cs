@@ -94,6 +94,14 @@ namespace Tests
             Frames(1);
             Assert.False(On("Beam(Clone)"));
             Assert.False(On("Sparks"));
+
+            // The pool's beams, stopped while striking, strike again when handed out once more.
+            for (int i = 0; i < 2; i++)
+            {
+                Frames(50);
+                Hold(KeyCode.Mouse0, 45);
+                Assert.True(On("Sparks"));
+            }
         }
 
         // Flamethrower: flames from the player while the button is held.

@@ -151,6 +151,7 @@ namespace Assets.Scripts.Other.Spells.SpellTypes.Beam
             this.active = false;
             beamGO.SetActive(false);
             burner.Disable();
+            struckLastFrame = false;
             // CastEnd is sent even if no strike began, so the strike spell must tolerate an end
             // without a matching begin.
             if (SpellOnStrike != null)
