@@ -58,6 +58,8 @@ namespace Tests
             Hold(KeyCode.Mouse0, 1);
             Frames(4);
             Vector3 shot = Live<ShotController>().Single().transform.position;
+            // The shot wears the recoloured colour map (4 x 4), read back through its file URL.
+            Assert.Equal(4, Live<ShotController>().Single().renderer.material.mainTexture.width);
             Assert.InRange(shot.z, 1f, 3f);
             Near(new Vector3(0, 1, shot.z), shot);
             Frames(25);

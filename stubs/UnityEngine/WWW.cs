@@ -4,16 +4,16 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public class WWW
+    public class WWW : IDisposable
     {
         private readonly string path;
         private readonly byte[] bytes;
 
-        /// <summary>"file://colormap.png" reads colormap.png from the current directory; an unreadable file gives no bytes.</summary>
+        /// <summary>Reads the file a "file://" URL names ("file:///tmp/a.png"); an unreadable file gives no bytes.</summary>
         public WWW(string url)
         {
             bytes = new byte[0];
-            path = Uri.UnescapeDataString(url.Substring("file://".Length));
+            path = new Uri(url).LocalPath;
             try
             {
                 bytes = File.ReadAllBytes(path);
@@ -21,6 +21,12 @@ namespace UnityEngine
             catch (Exception)
             {
             }
+        }
+
+        /// <summary>Always true: the file was read in the constructor.</summary>
+        public bool isDone
+        {
+            get { return true; }
         }
 
         /// <summary>A new Texture2D with the PNG's size (Texture2D.LoadImage), named after the file; 8 x 8 when the bytes are not a PNG.</summary>
@@ -33,6 +39,11 @@ namespace UnityEngine
                 result.name = Path.GetFileNameWithoutExtension(path);
                 return result;
             }
+        }
+
+        /// <summary>Nothing to release: the bytes are managed memory.</summary>
+        public void Dispose()
+        {
         }
     }
 }

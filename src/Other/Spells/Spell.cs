@@ -203,14 +203,18 @@ namespace Assets.Scripts.Other.Spells {
         protected Texture LoadColorMappedTexture(string mapPath, ColorPalette palette) {
             var theTextAsset = Resources.Load(mapPath) as TextAsset;
             if (theTextAsset == null) throw new System.NullReferenceException("Unable to load " + mapPath);
-            var bitmap = new System.Drawing.Bitmap(new System.IO.MemoryStream(theTextAsset.bytes));
-
-            var map = palette.ReplaceColors(bitmap);
-            // The replaced bitmap is written to colormap.png in the working directory and read
-            // back as a texture from that file.
-            map.Save("colormap.png");
-            WWW www = new WWW("file://colormap.png");
-            return www.texture;
+            using (var stream = new System.IO.MemoryStream(theTextAsset.bytes))
+            using (var bitmap = new System.Drawing.Bitmap(stream)) {
+                // ReplaceColors recolours the bitmap in place, so disposing bitmap disposes map.
+                var map = palette.ReplaceColors(bitmap);
+                // The replaced bitmap is written to colormap.png in the working directory and read
+                // back as a texture from that file's absolute URL, once the read has finished.
+                map.Save("colormap.png");
+                using (WWW www = new WWW(new System.Uri(System.IO.Path.GetFullPath("colormap.png")).AbsoluteUri)) {
+                    while (!www.isDone) { }
+                    return www.texture;
+                }
+            }
         }
 
         /// <summary>
