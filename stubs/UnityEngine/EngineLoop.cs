@@ -194,7 +194,7 @@ namespace UnityEngine
                 }
                 else if (c is MonoBehaviour mb)
                 {
-                    mb.StopCoroutinesInternal();
+                    mb.StopAllCoroutines();
                 }
             }
             foreach (Transform child in root.transform.Children.ToArray())

@@ -291,7 +291,7 @@ namespace UnityEngine
                 c.isDestroyed = true;
                 if (c is MonoBehaviour mb)
                 {
-                    mb.StopCoroutinesInternal();
+                    mb.StopAllCoroutines();
                 }
             }
             isDestroyed = true;

@@ -33,7 +33,7 @@ namespace UnityEngine
             return coroutine;
         }
 
-        internal void StopCoroutinesInternal()
+        public void StopAllCoroutines()
         {
             foreach (Coroutine coroutine in coroutines)
             {

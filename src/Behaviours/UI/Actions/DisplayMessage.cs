@@ -16,13 +16,14 @@ namespace Assets.Scripts.Behaviours.UI.Actions
         float timer;
 
         /// <summary>
-        /// Resets the shared timer. A coroutine still running from an earlier press keeps adding to
-        /// it as well.
+        /// Resets the shared timer. A coroutine still running from an earlier press is stopped, so
+        /// only one adds to it.
         /// </summary>
         public override void Preform()
         {
             displaying = true;
             timer = 0f;
+            StopAllCoroutines();
             StartCoroutine(Display());
         }
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using UnityEngine;
 
 using Assets.Scripts.Behaviours.Utilities;
@@ -70,7 +71,7 @@ namespace Assets.Scripts.Other.Spells.Property.PropertyTypes
 			try 
 			{
 				clipPath = args[CLIP_PATH_ARG];
-				volume = float.Parse(args[VOLUME_ARG]);
+				volume = float.Parse(args[VOLUME_ARG], CultureInfo.InvariantCulture);
 				// looping and is_3d are required in the definition; minimum_distance and
 				// maximum_distance are read only when is_3d is true.
 				this.Looping = bool.Parse(args[LOOPING_ARG]);
@@ -79,8 +80,8 @@ namespace Assets.Scripts.Other.Spells.Property.PropertyTypes
 
 				if (is3D)
 				{
-					minDist = float.Parse(args[MIN_DIST_ARG]);
-					maxDist = float.Parse(args[MAX_DIST_ARG]);
+					minDist = float.Parse(args[MIN_DIST_ARG], CultureInfo.InvariantCulture);
+					maxDist = float.Parse(args[MAX_DIST_ARG], CultureInfo.InvariantCulture);
 				}
 
 				clip = Resources.Load (clipPath) as AudioClip;

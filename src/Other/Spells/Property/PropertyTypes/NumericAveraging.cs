@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 namespace Assets.Scripts.Other.Spells.Property.PropertyTypes
 {
@@ -24,7 +25,7 @@ namespace Assets.Scripts.Other.Spells.Property.PropertyTypes
 			this.property = p;
 			try 
 			{
-				value = float.Parse(args[VALUE_ARG]);
+				value = float.Parse(args[VALUE_ARG], CultureInfo.InvariantCulture);
 			}
 			catch(Exception e)
 			{

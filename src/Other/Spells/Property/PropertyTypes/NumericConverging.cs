@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 
 namespace Assets.Scripts.Other.Spells.Property.PropertyTypes {
@@ -39,8 +40,8 @@ namespace Assets.Scripts.Other.Spells.Property.PropertyTypes {
             
             // A missing key or an unparsable float both end up in the catch block below.
             try {
-                this.value = float.Parse(args[VALUE_ARG]);
-                this.damp = float.Parse(args[DAMP_ARG]);
+                this.value = float.Parse(args[VALUE_ARG], CultureInfo.InvariantCulture);
+                this.damp = float.Parse(args[DAMP_ARG], CultureInfo.InvariantCulture);
 
             }catch (Exception e){
                 // These are the expected argument names and types, passed on so the exception can

@@ -85,7 +85,7 @@ namespace Assets.Scripts.Other.Spells.SpellTypes.Shield
                 // are not placed.
                 if (intersections == null)
                 {
-                    return;
+                    break;
                 }
                 Vector3 intersection1 = position + new Vector3(intersections[0].x, 0, intersections[0].y);
                 Vector3 intersection2 = position + new Vector3(intersections[1].x, 0, intersections[1].y);
