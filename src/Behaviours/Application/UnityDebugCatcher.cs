@@ -25,16 +25,16 @@ namespace Assets.Scripts.Behaviours.Application
             switch (logType)
             {
                 case LogType.Error:
-                    severity = Assets.Scripts.Other.Application.Logging.LogSeverity.ERROR;
+                    severity = LogSeverity.ERROR;
                     break;
                 case LogType.Warning:
-                    severity = Assets.Scripts.Other.Application.Logging.LogSeverity.WARNING;
+                    severity = LogSeverity.WARNING;
                     break;
                 case LogType.Log:
-                    severity = Assets.Scripts.Other.Application.Logging.LogSeverity.INFO;
+                    severity = LogSeverity.INFO;
                     break;
                 case LogType.Exception:
-                    severity = Assets.Scripts.Other.Application.Logging.LogSeverity.ERROR;
+                    severity = LogSeverity.ERROR;
                     break;
                 default:
                     return;

@@ -15,8 +15,7 @@ namespace Assets.Scripts.Behaviours.Spells
 
         public void Constructor(SimpleBurnFactory burnerF, float scale, bool useLight)
         {
-            var newScale = Vector3.one * scale;
-            transform.localScale = newScale;
+            transform.localScale = Vector3.one * scale;
 
             burner = burnerF;
             pSystems = gameObject.GetComponentsInChildren<ParticleSystem>();

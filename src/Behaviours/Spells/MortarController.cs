@@ -6,7 +6,7 @@ using Assets.Scripts.Other.Spells.Factories;
 
 namespace Assets.Scripts.Behaviours.Spells
 {
-    public class MortarController : MonoBehaviour, Assets.Scripts.Other.Spells.Poolable
+    public class MortarController : MonoBehaviour, Poolable
     {
         #region Constructor
         public MortarController() { }

@@ -77,15 +77,11 @@ namespace Assets.Scripts.Other.Colors {
 				z = (7.787f * z) + 16f / 116;
 			}
 
-			float ua;
-			float ub;
-			float uc;
+			float l = (116 * y) - 16;
+			float a = 500 * (x - y);
+			float b = 200 * (y - z);
 
-			ua = (116 * y) - 16;
-			ub = 500 * (x - y);
-			uc = 200 * (y - z);
-
-			return new ColorLab100(ua, ub, uc);
+			return new ColorLab100(l, a, b);
 		}
 
 	}

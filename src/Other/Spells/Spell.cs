@@ -227,8 +227,7 @@ namespace Assets.Scripts.Other.Spells {
                 childGenerator.AddOverride(new NumericConverging(Property.PropertyName.TIME_BETWEEN_CASTS, newTimeBetweenCasts, .7f));
             if (!childGenerator.HasOverride(Property.PropertyName.MAX_CONTINUOUS_CAST_TIME))
                 childGenerator.AddOverride(new NumericAveraging(Property.PropertyName.MAX_CONTINUOUS_CAST_TIME, newMaxContinuousCastTime));
-            var spell = childGenerator.GenerateSpell(this);
-            return spell;
+            return childGenerator.GenerateSpell(this);
         }
 
         protected Spell GenerateChild() {

@@ -53,8 +53,7 @@ namespace Assets.Scripts.Other.Spells {
             var properties = GetOverridenProperties();
 
             // The child generator is passed down so the new spell can create its own children.
-            var s = SpellFactory.Create(spellType, properties, parent, child, pEffects, layerMask); 
-            return s;
+            return SpellFactory.Create(spellType, properties, parent, child, pEffects, layerMask);
         }
 
         /// <summary>

@@ -72,7 +72,7 @@ namespace Assets.Scripts.Behaviours.UI.Framework {
 				return;
 			}
 
-			foreach (ButtonAction ba in actions.Where((ButtonAction ba) => ba.bEvent == bEvent)) {
+			foreach (ButtonAction ba in actions.Where(ba => ba.bEvent == bEvent)) {
 				ba.Preform();
 			}
 

@@ -16,7 +16,7 @@ namespace Assets.Scripts.Behaviours.UI.Menus
             //initial scale will make it the same width as the screen
             //the shader WILL only display %y of the texture, so probably
             //all 'landscape' (i.e. widescreen) images will work
-            bgScale.x = 1f / ((float)mainTex.width / (float)mainTex.height);
+            bgScale.x = 1f / ((float)mainTex.width / mainTex.height);
 
             Vector3 pos = transform.position;
             // The two points half a unit either side measure how many pixels one world unit covers

@@ -20,8 +20,7 @@ namespace Assets.Scripts.Behaviours.UI.Menus
             float yMin = pTop / Screen.height;
             float yMax = pBottom / Screen.height;
 
-            Rect r = new Rect(0, yMin, 1, yMax - yMin);
-            c.rect = r;            
+            c.rect = new Rect(0, yMin, 1, yMax - yMin);
         }
     }
 }

@@ -14,8 +14,8 @@ namespace Assets.Scripts.Other.Spells.Factories
 		private List<DecalProjector> projectors;
 
 		private DS_Decals decals;
-		private Edelweiss.DecalSystem.DecalsMesh decalsMesh;
-		private Edelweiss.DecalSystem.DecalsMeshCutter decalsMeshCutter;
+		private DecalsMesh decalsMesh;
+		private DecalsMeshCutter decalsMeshCutter;
 		private Matrix4x4 worldToDecalsMatrix;
 
 		/// <summary>
@@ -44,8 +44,8 @@ namespace Assets.Scripts.Other.Spells.Factories
 			{
 				throw new NullReferenceException("Prefab did not contain DS_Decals");
 			}
-			decalsMesh = new Edelweiss.DecalSystem.DecalsMesh(decals);
-			decalsMeshCutter = new Edelweiss.DecalSystem.DecalsMeshCutter();
+			decalsMesh = new DecalsMesh(decals);
+			decalsMeshCutter = new DecalsMeshCutter();
 			// Cached once, so moving the decals object after construction is not reflected in
 			// later burns.
 			worldToDecalsMatrix = decals.CachedTransform.worldToLocalMatrix;

@@ -13,7 +13,7 @@ namespace Assets.Scripts.Other.Spells.Factories
 		#region Private Fields
 
 		private SimpleBurnFactory burner;
-		private Pool<Assets.Scripts.Behaviours.Spells.ExploderController> explosionControllers;
+		private Pool<ExploderController> explosionControllers;
 		
 		private readonly string POOL_UPDATE_INTERVAL = Config.GetString ("effects/explosion/pool_update_interval");
 		private readonly string BURN_PREFAB = Config.GetString ("effects/explosion/burns/prefab");

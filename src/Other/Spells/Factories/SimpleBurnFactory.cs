@@ -103,8 +103,8 @@ namespace Assets.Scripts.Other.Spells.Factories
 			// 2.4 radians (the golden angle) from the last, spreading unit directions over the
 			// sphere.
 			float slice = Mathf.PI * (3 - Mathf.Sqrt (5));
-			float inc = (float)2 / numberOfPoints;
-			float off = (float)0.5 * inc;
+			float inc = 2 / numberOfPoints;
+			float off = 0.5f * inc;
 			for (int k = 0; k < numberOfPoints; k++) {
 				float y = k * inc - 1 + off;
 				float r = Mathf.Sqrt (1 - y * y);

@@ -32,10 +32,9 @@ namespace Assets.Scripts.Other.Spells.Property
 				builder.Append ("'" + keyAndValue.Key + "'='" + keyAndValue.Value + "' ");
 			}
 
-			string given2 = builder.ToString ();
+			string givenText = builder.ToString ();
 
-			string message = p.ToString () + " - Expected: " + expect + " given: " + given2 + " - Extra message: " + extraMessage;
-			return message;
+			return p.ToString () + " - Expected: " + expect + " given: " + givenText + " - Extra message: " + extraMessage;
 		}
 	}
 }

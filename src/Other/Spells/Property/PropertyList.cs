@@ -201,9 +201,7 @@ namespace Assets.Scripts.Other.Spells.Property
 			string typeName = GetType (p);
 			Type type = ParsePropertyType (p, typeName);
 
-			PropertyType output = LoadPropertyType (p, type, arguments);
-
-			return output;
+			return LoadPropertyType (p, type, arguments);
 		}
 
 		/// <summary>

@@ -53,9 +53,7 @@ namespace Assets.Scripts.Other.Spells.Property.PropertyTypes
 			// Example: this value 2 with others 4 and 9 gives (2 + 4 + 9) / 3 = 5. An empty list
 			// returns this value unchanged. Each entry must be a NumericAveraging, or the foreach
 			// cast throws InvalidCastException.
-			float total = 0;
-
-			total = this.value;
+			float total = this.value;
 
 			// Starts at 1 to count this instance.
 			float count = 1;

@@ -76,8 +76,7 @@ namespace Assets.Scripts.Other.Spells.SpellTypes.Beam{
             for (int i = 0; i < quantity; i++) {
                 beamSetCollection.Add(pool.LoadObject(position, direction));
             }
-            var bs = new BeamSet(beamSetCollection, position, direction);
-            beamSets.Add(bs);
+            beamSets.Add(new BeamSet(beamSetCollection, position, direction));
 
         }
 
