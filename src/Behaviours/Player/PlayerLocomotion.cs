@@ -101,13 +101,13 @@ namespace Assets.Scripts.Behaviours.Player
             float velocity = Mathf.Lerp(currentLocomotionVelocity, targetVelocity, (moveSpeedLerp * Time.deltaTime));
             // Movement always goes along the current facing, so the player walks where they are
             // turned, not directly along the keys.
-            Vector3 newP = transform.forward * velocity;
+            Vector3 motion = transform.forward * velocity;
             
             // SimpleMove applies gravity and takes a per-second velocity, so no deltaTime scaling
             // is needed here.
-            controller.SimpleMove(newP);
+            controller.SimpleMove(motion);
             // Feeds next frame's lerp and the step audio volume.
-            currentLocomotionVelocity = newP.magnitude;
+            currentLocomotionVelocity = motion.magnitude;
         }
 
         private void Rotate(Vector3 directionVector, float rotateSpeedMultiplier)
@@ -115,9 +115,9 @@ namespace Assets.Scripts.Behaviours.Player
             // The angle from the player to the crosshair object is added to the key direction
             // angle, so W faces the crosshair and A/D/S are offsets from it.
             Vector3 deltaPos = directionObject.transform.position - transform.position;
-            float atan = Mathf.Atan2(deltaPos.z, deltaPos.x);
-            float atan2 = Mathf.Atan2(directionVector.z, directionVector.x);
-            float angle = atan + atan2 + Mathf.PI;
+            float crosshairAngle = Mathf.Atan2(deltaPos.z, deltaPos.x);
+            float keyAngle = Mathf.Atan2(directionVector.z, directionVector.x);
+            float angle = crosshairAngle + keyAngle + Mathf.PI;
             // Converts from the Atan2 convention (counter-clockwise from +x) into a Unity yaw
             // angle in degrees.
             float angleDegree = -angle * Mathf.Rad2Deg;

@@ -37,8 +37,8 @@ namespace Assets.Scripts.Behaviours.UI.Actions
             {
                 loaderGO = new GameObject(GAME_OBJECT_NAME);
                 DontDestroyOnLoad(loaderGO);
-                OpenURLOnQuit ouoq = loaderGO.AddComponent<OpenURLOnQuit>();
-                ouoq.URL = URL;
+                OpenURLOnQuit urlOnQuit = loaderGO.AddComponent<OpenURLOnQuit>();
+                urlOnQuit.URL = URL;
                 activatedOnce = true;
             }
         }

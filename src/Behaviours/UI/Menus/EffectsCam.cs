@@ -13,12 +13,12 @@ namespace Assets.Scripts.Behaviours.UI.Menus
             Vector3 bgPos = background.position;
             float top = bgPos.y + background.localScale.x / 2;
             float bottom = bgPos.y - background.localScale.x / 2;
-            float pBottom = c.WorldToScreenPoint(new Vector3(0, top)).y;
-            float pTop = c.WorldToScreenPoint(new Vector3(0, bottom)).y;
+            float pTop = c.WorldToScreenPoint(new Vector3(0, top)).y;
+            float pBottom = c.WorldToScreenPoint(new Vector3(0, bottom)).y;
             // Screen y counts up from the bottom, so the world bottom edge gives yMin. Edges at
             // 270 and 810 px on a 1080 px screen give y 0.25 and height 0.5.
-            float yMin = pTop / Screen.height;
-            float yMax = pBottom / Screen.height;
+            float yMin = pBottom / Screen.height;
+            float yMax = pTop / Screen.height;
 
             c.rect = new Rect(0, yMin, 1, yMax - yMin);
         }

@@ -62,9 +62,9 @@ namespace Assets.Scripts.Other.Spells.Factories
 			// still frees a slot and the count can fall below the cap.
 			if (projectors.Count >= maxDecals)
 			{
-				DecalProjector pd = projectors [0];
+				DecalProjector oldestProjector = projectors [0];
 				projectors.RemoveAt (0);
-				decalsMesh.RemoveProjector (pd);
+				decalsMesh.RemoveProjector (oldestProjector);
 			}
 
 			//detetmining the position

@@ -79,8 +79,8 @@ namespace Assets.Scripts.Other.Spells.Factories
 
 				// Lifts the mark off the surface along its normal; the same normal becomes the
 				// burn's forward direction.
-				Vector3 position2 = chosenHit.point + chosenHit.normal * this.offsetFromHit;
-				pool.LoadObject (position2, chosenHit.normal);
+				Vector3 burnPosition = chosenHit.point + chosenHit.normal * this.offsetFromHit;
+				pool.LoadObject (burnPosition, chosenHit.normal);
 			}
 		}
 

@@ -27,15 +27,15 @@ namespace Assets.Scripts.Other.Spells.SpellTypes.Flamethrower
         public Flamethrower(PropertyList pList, Spell parent, SpellGenerator childGenerator, PhysicalEffects pEffects, LayerMask mask) :
             base(pList, parent, childGenerator, pEffects, mask)
         {
-            Color cColor = ColorTools.SystemToUnity(colorPalette.Primary);
+            Color color = ColorTools.SystemToUnity(colorPalette.Primary);
             // A top-level spell uses the directed prefab set and a child spell uses the radial
             // set.
-            string cLayoutPath = parent == null ? DIRECTED_BASE_DIRECTORY : RADIAL_BASE_DIRECTORY;
-            ClosestColorSelector cSelector = new ClosestColorSelector(cLayoutPath);
+            string prefabDirectory = parent == null ? DIRECTED_BASE_DIRECTORY : RADIAL_BASE_DIRECTORY;
+            ClosestColorSelector colorSelector = new ClosestColorSelector(prefabDirectory);
 
             // The prefab is picked by whichever is closest to the palette's primary color, so any
             // palette color gets some prefab.
-            GameObject prefab = cSelector.GetPrefabForColor(cColor);
+            GameObject prefab = colorSelector.GetPrefabForColor(color);
             int poolSize = Pool<FlamethrowerController>.RecomendPoolSize(quantity, timeBetweenCasts, maxContinuousCastTime);
 
             pool = new Pool<FlamethrowerController>(TimeInterval.TENTH_OF_SECOND, true, "Flamethrower Spell");
@@ -43,10 +43,10 @@ namespace Assets.Scripts.Other.Spells.SpellTypes.Flamethrower
 
             for (int i = 0; i < poolSize; i++)
             {
-                FlamethrowerController controller = CreateFlamethrower(prefab, cColor);
+                FlamethrowerController controller = CreateFlamethrower(prefab, color);
                 if (controller == null)
                 {
-                    throw new NullReferenceException("Unable to instantiate flamethrower base: " + cLayoutPath);
+                    throw new NullReferenceException("Unable to instantiate flamethrower base: " + prefabDirectory);
                 }
                 pool.AddObject(controller);
             }
