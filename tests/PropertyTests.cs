@@ -1,4 +1,4 @@
-// Tests issue 3: spell property lists (defaults, merging, bad definitions), colour maps and the log file.
+// Tests spell property lists (defaults, merging, bad definitions), colour maps and the log file.
 using System;
 using System.Drawing;
 using System.IO;
